@@ -1,0 +1,4 @@
+public interface IMenu
+{
+	void AddView(IView view);
+}

@@ -1,0 +1,26 @@
+using System;
+
+/// <summary>
+/// Android validation result as parsed with JsonUtility; field names follow the server JSON.
+/// </summary>
+[Serializable]
+public class ReceiptResponseAND {
+	public string message;
+	public AndroidReceipt receipt;
+	public bool response;
+	public int responseCode;
+}
+
+[Serializable]
+public class AndroidReceipt{
+	public string packageName;
+	public string productId;
+	/// <summary>
+	/// An int here overflows for millisecond timestamps.
+	/// </summary>
+	public int purchaseTime;
+	public int purchaseState;
+	public string purchaseToken;
+	public int status;
+	public string service;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Marker type with no behaviour of its own.
+/// </summary>
+public class StarView : AbstractView
+{
+
+}
