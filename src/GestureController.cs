@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Gestures;
+using static Gestures;
 
 /// <summary>
 /// Turns swipe events from the gesture component into SWIPE_GESTURE messages and lets other

@@ -1,0 +1,3 @@
+public class PackManager : DataManager<Pack>
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// One sticker: id names its sprite, answer is the word to spell.
+/// </summary>
+[Serializable]
+public class Silhouwhat
+{
+    public string id;
+    public string answer;
+}

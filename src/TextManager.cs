@@ -1,0 +1,3 @@
+public class TextManager : DataManager<string>
+{
+}
