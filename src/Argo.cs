@@ -27,7 +27,7 @@ public class Argo : MonoBehaviour
 	private bool _initState;
 	public bool InitState { get { return _initState; } }
 
-	public bool IsAuthenticatedWithArgo { get { return platform.Auth.isAuthenticated; } }
+	public bool IsAuthenticatedWithArgo { get { return platform != null && platform.Auth.isAuthenticated; } }
 	public MobileAnalyticsManager AMZAnalytics { get; private set; }
 
 

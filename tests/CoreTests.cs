@@ -64,7 +64,7 @@ public class CoreTests
         PlayerProfileJSON profile = new ResourcesConfigLoader().GetPlayerProfile();
         profile.playerID = "player-1";
         profile.balance = 7;
-        profile.unlockedLevelIndexes.Add(1);
+        profile.unlockedLevelIndexes = new List<int> { 0, 1 };
 
         new ResourcesConfigLoader().SaveJSON(ResourcesConfigLoader.PLAYER_PROFILE_FILENAME, JsonUtility.ToJson(profile));
         string saved = File.ReadAllText(Path.Combine(folder, ResourcesConfigLoader.PLAYER_PROFILE_FILENAME));
@@ -73,7 +73,7 @@ public class CoreTests
         Assert.DoesNotContain("player-1", saved);
         Assert.Equal("player-1", loaded.playerID);
         Assert.Equal(7, loaded.balance);
-        Assert.Equal(new List<int> { 1 }, loaded.unlockedLevelIndexes);
+        Assert.Equal(new List<int> { 0, 1 }, loaded.unlockedLevelIndexes);
 
         File.WriteAllText(Path.Combine(folder, ResourcesConfigLoader.PLAYER_PROFILE_FILENAME), "{\"playerID\":\"plain\"}");
         Assert.Equal("plain", new ResourcesConfigLoader().GetPlayerProfile().playerID);

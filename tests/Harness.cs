@@ -16,11 +16,14 @@ public class Harness
     public string DataFolder { get; private set; }
     public string Output { get; private set; }
 
-    public Harness(bool online = false, string dataFolder = null)
+    /// <summary>
+    /// netFolder stands in for the network instead of stubs/net when given.
+    /// </summary>
+    public Harness(bool online = false, string dataFolder = null, string netFolder = null)
     {
         DataFolder = dataFolder ?? Directory.CreateTempSubdirectory("game-test-").FullName;
         Environment.SetEnvironmentVariable("STANDIN_DATA", DataFolder);
-        Environment.SetEnvironmentVariable("STANDIN_NET", online ? NetFolder : null);
+        Environment.SetEnvironmentVariable("STANDIN_NET", netFolder ?? (online ? NetFolder : null));
         Output = Host.Start();
     }
 
@@ -36,6 +39,25 @@ public class Harness
         string printed = string.Concat(commands.Select(Host.Run));
         Output += printed;
         return printed;
+    }
+
+    /// <summary>The profile as saved locally.</summary>
+    public PlayerProfileJSON SavedProfile
+    {
+        get { return new ResourcesConfigLoader().GetPlayerProfile(); }
+    }
+
+    /// <summary>A copy of the stand-in network to change for one test.</summary>
+    public static string CopyOfNet()
+    {
+        string copy = Directory.CreateTempSubdirectory("game-net-").FullName;
+        foreach (string file in Directory.GetFiles(NetFolder, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(copy, Path.GetRelativePath(NetFolder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        return copy;
     }
 
     public AppConfig Config
