@@ -32,6 +32,6 @@ public class EndGameScreenView : ButtonContainerView
 
 	public void PlayAnims()
 	{
-		_guildingAnim.SetTrigger (_guildHash);
+		guilding.GetComponent<Animator>().SetTrigger (_guildHash);
 	}
 }

@@ -142,6 +142,8 @@ public class GameScreenView : AbstractAnimatedView
 
 	public void OnFBSharePressed()
 	{
+		if (OnButtonPressed != null)
+			OnButtonPressed ("fbshare");
 	}
 
 	//
