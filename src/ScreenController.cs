@@ -509,7 +509,8 @@ public class ScreenController : AbstractViewController
     #region Summary and end
 
     /// <summary>
-    /// Stars are counted as GameController counts them, from the balls left out of the config's.
+    /// The stars play from the balls left; the gilding is golden at three stars, counted as
+    /// GameController counts them for the profile.
     /// </summary>
     protected void OnShowSummary(object data)
     {
@@ -522,7 +523,7 @@ public class ScreenController : AbstractViewController
         _summary.InitScreen();
         ShowScreen(SUMMARY_SCREEN);
         _summary.ResetStars();
-        _summary.PlaySummaryAnimation(stars);
+        _summary.PlaySummaryAnimation(summary.remainingBalls.Count);
         _summary.PlayGuildingAnimation(stars == 3);
     }
 

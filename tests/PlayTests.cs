@@ -138,7 +138,7 @@ public class PlayTests
         Spell(game, Answer(game));
         game.Run("wait 2", "key escape");
         Assert.Contains("SummaryScreen", game.Run("show"));
-        Assert.Contains("two", Fired("starBar"));
+        Assert.Contains("three", Fired("starBar"));
         Assert.Contains("guildingIn", Fired("guilding"));
         game.Run("tap continueButton");
         for (int i = 1; i < 4; i++)
@@ -188,7 +188,7 @@ public class PlayTests
 
         Spell(game, "w");
         Assert.Contains("SummaryScreen", game.Run("wait 2", "show"));
-        Assert.Contains("two", Fired("starBar"));
+        Assert.Contains("three", Fired("starBar"));
         game.AssertNoException();
     }
 

@@ -176,7 +176,7 @@ namespace UnityEngine
                 Button button = g.GetComponent<Button>();
                 sb.Append(' ', depth * 2).Append(g.name);
                 sb.Append(text != null ? " \"" + text.text + "\"" : "");
-                sb.Append(image != null ? " [" + (image.sprite != null ? image.sprite.name : "") + "]" : "");
+                sb.Append(image != null && image.enabled ? " [" + (image.sprite != null ? image.sprite.name : "") + "]" : "");
                 sb.Append(button != null && !button.interactable ? " (disabled)\n" : "\n");
             }
             foreach (Transform t in g.transform.children)
