@@ -64,6 +64,7 @@ public class ApplicationEntryPoint : MonoBehaviour
 	private GestureController _gestureController;
 	private GameServicesController _gameServicesController;
 	private AdController _adController;
+	private AnalyticsController _analyticsController;
 	private PurchaseController _purchaseController;
 	private CurrencyController _currencyController;
     private AudioController _audioController;
@@ -201,6 +202,8 @@ public class ApplicationEntryPoint : MonoBehaviour
         _adController = new AdController(_messageManager, 
                                         _appConfig,
                                         _isConnectedToInternet);
+        _analyticsController = new AnalyticsController(_messageManager,
+                                                       pluginContainer);
 
         // Created only when online at startup. Otherwise this field stays null for the whole
         // session and is not created if the connection returns later.

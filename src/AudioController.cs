@@ -34,6 +34,7 @@ public class AudioController : AbstractMessenger
 	protected void AddMessageSubscriptions()
 	{
 		Subscribe(GameMessageConfig.APP_LOAD_COMPLETE, SetInitialAudioLevels);
+		Subscribe(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE_COMPLETE, SetInitialAudioLevels);
 		Subscribe(GameMessageConfig.UPDATE_MASTER_VOLUME, UpdateMasterVolume);
 		Subscribe(GameMessageConfig.UPDATE_MUSIC_VOLUME, UpdateMusicVolume);
 		Subscribe(GameMessageConfig.UPDATE_SFX_VOLUME, UpdateSFXVolume);

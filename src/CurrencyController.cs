@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the hint balance, which is copied from the profile only once the app has loaded.
+/// Keeps the hint balance, which is copied from the profile once the app has loaded and again
+/// whenever a profile is loaded from the server.
 /// </summary>
 public class CurrencyController : AbstractMessenger
 {
@@ -21,6 +22,7 @@ public class CurrencyController : AbstractMessenger
 	protected void AddMessageSubscriptions()
 	{
 		Subscribe(GameMessageConfig.APP_LOAD_COMPLETE, OnAppLoaded);
+		Subscribe(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE_COMPLETE, OnAppLoaded);
 		Subscribe(GameMessageConfig.REQUEST_SPEND_CURRENCY, OnCurrencySpendRequested);
 		Subscribe(GameMessageConfig.ADD_CURRENCY, OnCurrencyAdded);
 		Subscribe(GameMessageConfig.CLEAR_CURRENCY, OnClearCurrency);
@@ -98,6 +100,7 @@ public class CurrencyController : AbstractMessenger
 			tempTransaction.amount = (-amount).ToString();
 			
 			SpendCurrency(amount);
+			FirebaseManager.LogSpendVirtualCurrency("hint", "hint", amount, "game_screen");
 			SendMessage(GameMessageConfig.CURRENCY_SPEND_RESPONSE, true);
 			tempTransaction.newBalance = _balance.ToString();
 			SendMessage(GameMessageConfig.ANALYTICS_SOFT_TRANSACTION, tempTransaction);

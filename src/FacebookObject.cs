@@ -219,7 +219,7 @@ public class FacebookObject : MonoBehaviour
 		//age min/max
 		if ( Facebook.Unity.Utilities.TryGetValue<Dictionary<string, object>> (data, "age_range", out tempData) ){
 			Facebook.Unity.Utilities.TryGetValue<string> (tempData, "min", out _userData.age_min );
-			Facebook.Unity.Utilities.TryGetValue<string> (tempData, "max", out _userData.age_min );
+			Facebook.Unity.Utilities.TryGetValue<string> (tempData, "max", out _userData.age_max );
 		}
 
 		if (OnGraphAPIResult != null)

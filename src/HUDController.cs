@@ -69,6 +69,7 @@ public class HUDController : AbstractViewController
 
     protected void OnCreateViews(System.Object data)
     {
+        if (_viewDictionary.Count > 0) return;
         // The reference dictionary must exist before CreateViews fills it.
         CreateReferenceDictionary();
 

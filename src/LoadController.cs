@@ -63,6 +63,7 @@ public class LoadController : AbstractMessenger
         Subscribe(GameMessageConfig.ARGO_SYNC_FB_USER, new MessageHandler(OnSyncFBUser));
         Subscribe(GameMessageConfig.FB_LOGIN, new MessageHandler(OnFBLoginRequest));
         Subscribe(GameMessageConfig.FB_LOGOUT, new MessageHandler(OnFBLogoutRequest));
+        Subscribe(GameMessageConfig.FB_NEWSFEED_SHARE, new MessageHandler(OnFBNewsFeedShare));
 
         Subscribe(GameMessageConfig.ARGO_LOAD_GAME_CONFIG, new MessageHandler(OnLoadGameConfigFromAWS));
         Subscribe(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE, new MessageHandler(OnLoadPlayerProfileFromAWS));
@@ -169,8 +170,10 @@ public class LoadController : AbstractMessenger
 
         if (success)
         {
-            // Unlike the config path there is no null check, so a success with a null profile is
-            // serialized and applied as is.
+            // Unlike the config path there is no null check, so a success with a null profile
+            // throws here. The loaded copy keeps the Facebook data of this device's login.
+            _argo.PlayerProfLoader.PlayerProfile.facebook = _appConfig.playerProfile.facebook;
+            _argo.PlayerProfLoader.PlayerProfile.facebook_email = _appConfig.playerProfile.facebook_email;
             string raw = JsonUtility.ToJson(_argo.PlayerProfLoader.PlayerProfile);
             _resourcesConfigLoader.SaveJSON("playerProfile.json", raw);
 
@@ -303,6 +306,12 @@ public class LoadController : AbstractMessenger
         SendMessage(GameMessageConfig.ANALYTICS_GAMEPLAY_EVENT, new Anal.EventData("title_screen", "facebook_logout", "logout", string.Empty));
     }
 
+    protected void OnFBNewsFeedShare(System.Object data)
+    {
+        _fbObj.ShareNewsFeed();
+        FirebaseManager.LogShare("facebook", "newsfeed", (string)data);
+    }
+
     protected void OnSyncFBUser(System.Object data)
     {
         // Does nothing when no Facebook session exists, so listeners waiting for ARGO_USER_READY
@@ -341,6 +350,7 @@ public class LoadController : AbstractMessenger
         // Holds the Facebook user ID until the graph data response replaces it with the email.
         _appConfig.playerProfile.facebook_email = _fbObj.FBUserID;
         SendMessage(GameMessageConfig.ANALYTICS_GAMEPLAY_EVENT, new Anal.EventData("title_screen", "facebook_login_success", "login", string.Empty));
+        FirebaseManager.LogUserLogin("facebook", "title_screen");
         
         // The backend sync starts before user data arrives; the two run independently.
         SendMessage(GameMessageConfig.ARGO_SYNC_FB_USER, null);

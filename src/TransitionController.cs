@@ -53,6 +53,7 @@ public class TransitionController : AbstractViewController {
 	}
 
 	protected void OnCreateViews(object data) {
+		if (_viewDictionary.Count > 0) return;
 
 		CreateReferenceDictionary();
 

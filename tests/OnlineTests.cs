@@ -1,0 +1,362 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json.Nodes;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// The online services on the stand-in network: Facebook, the cloud profile, purchases, game
+/// services, ads, analytics, the feed share and the download.
+/// </summary>
+public class OnlineTests
+{
+    [Fact]
+    public void AFacebookLoginFromTheTitleStoresTheUserAndAppliesTheCloudProfileOnce()
+    {
+        Harness game = new Harness(online: true);
+        EditServerProfile(game, profile => { profile["balance"] = 9; profile["musicVolume"] = 0; });
+        string emailAtSync = null;
+        Messages(game).Subscribe(GameMessageConfig.ARGO_SYNC_FB_USER, data => emailAtSync = game.Config.playerProfile.facebook_email);
+        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+
+        string log = game.Run("tap facebookButton", "wait 1");
+
+        Assert.Equal("100000000000001", emailAtSync);
+        Assert.Contains("[Cognito] login graph.facebook.com", log);
+        Assert.NotEmpty(ready);
+        Assert.All(ready, authenticated => Assert.True((bool)authenticated));
+        PlayerProfileJSON profile = game.Config.playerProfile;
+        Assert.Equal("sam.local@example.com", profile.facebook_email);
+        Assert.Equal(new[] { "Sam", "18", "24" }, new[] { profile.facebook.first_name, profile.facebook.age_min, profile.facebook.age_max });
+        Assert.Equal("sam.local@example.com", game.SavedProfile.facebook_email);
+        Assert.Equal(9, profile.balance);
+        Assert.Equal(9, game.Controller<CurrencyController>("_currencyController").Balance);
+        Host.EntryPoint.mixer.GetFloat("MusicVolume", out float music);
+        Assert.Equal(-144f, music);
+        string shown = game.Run("show");
+        Assert.Equal(1, Count(shown, "TopBar(Clone)"));
+        Assert.Equal(1, Count(shown, "TransitionCharacterWipe(Clone)"));
+        game.AssertNoException();
+    }
+
+    [Fact]
+    public void AFailedLoginResetsTheAuthAndSyncsAnonymously()
+    {
+        Harness game = new Harness(online: true);
+        List<object> failed = Watch(game, GameMessageConfig.FB_LOGIN_FAIL);
+        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+        StandInFacebook.CancelNextLogin();
+
+        string log = game.Run("tap facebookButton", "wait 1");
+
+        Assert.Single(failed);
+        Assert.Contains("[Facebook] login cancelled", log);
+        Assert.DoesNotContain("[Cognito] login graph.facebook.com", log);
+        Assert.NotEmpty(ready);
+        Assert.All(ready, authenticated => Assert.False((bool)authenticated));
+        Assert.True(string.IsNullOrEmpty(game.Config.playerProfile.facebook_email));
+        game.AssertNoException();
+    }
+
+    [Fact]
+    public void ALogoutClearsTheFacebookDataSavesAndReportsUnauthenticated()
+    {
+        Harness game = new Harness(online: true);
+        game.Run("tap facebookButton", "wait 1");
+        Messages(game).Send(GameMessageConfig.ADD_CURRENCY, 1);
+        game.Run("wait 1");
+        Assert.Contains("sam.local", File.ReadAllText(ServerProfile(game)));
+        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+
+        Messages(game).Send(GameMessageConfig.FB_LOGOUT, null);
+        string log = game.Run("wait 1");
+
+        Assert.Equal(false, ready[0]);
+        Assert.Contains("[Facebook] logged out", log);
+        Assert.Null(game.Config.playerProfile.facebook.id);
+        Assert.Equal(string.Empty, game.Config.playerProfile.facebook_email);
+        Assert.Equal(string.Empty, game.SavedProfile.facebook_email);
+        Assert.Equal(4, game.Config.playerProfile.balance);
+        game.AssertNoException();
+    }
+
+    [Fact]
+    public void ACurrencyChangeIsSavedToTheServerAndASecondStartLoadsTheStoredCopy()
+    {
+        Harness game = new Harness(online: true);
+        List<object> saved = Watch(game, GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE_COMPLETE);
+
+        Messages(game).Send(GameMessageConfig.ADD_CURRENCY, 2);
+        game.Run("wait 1");
+
+        Assert.Single(saved);
+        Assert.Equal(5, (int)JsonNode.Parse(File.ReadAllText(ServerProfile(game)))["balance"]);
+        Assert.Equal(Argo().PlayerProfLoader.LastProfileSaveTS, game.SavedProfile.mostRecentSaveTS);
+
+        File.Delete(Path.Combine(game.DataFolder, "playerProfile.json"));
+        Harness second = game.Restart(online: true);
+        Assert.Equal(5, second.Config.playerProfile.balance);
+        Assert.Contains("hints \"5\"", second.Run("show"));
+    }
+
+    [Fact]
+    public void AnUnpaidPurchaseFailsAndAPaidOneIsRefusedByTheServerWithoutHints()
+    {
+        Harness game = new Harness(online: true);
+        List<object> failures = Watch(game, GameMessageConfig.IAP_PURCHASE_FAILURE);
+        List<object> dispensed = Watch(game, GameMessageConfig.IAP_DISPENSE_PRODUCT_REQUEST);
+
+        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
+        string unpaid = game.Run("wait 1");
+        StandInStore.PayNextPurchase();
+        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_25");
+        string paid = game.Run("wait 1");
+
+        Assert.Contains("[Firebase] event in_app_purchase_initiated screen_name=shop product_id=hints_10", unpaid);
+        Assert.Contains("sticker-prod-validateReceipt", paid);
+        Assert.Contains("[IAP] confirmed hints_25", paid);
+        Assert.Equal(new[] { "hints_10 purchasefail_PaymentWasDeclined", "hints_25 purchasefail_SignatureInvalid" },
+                     failures.ConvertAll(data => ((Anal.PurchaseData)data).itemUniqueID + " " + ((Anal.PurchaseData)data).extraInfo));
+        Assert.Empty(dispensed);
+        Assert.Equal(3, game.Config.playerProfile.balance);
+        Assert.DoesNotContain("in_app_purchase_verified", paid);
+    }
+
+    [Fact]
+    public void FinishingTheLastPackOfALevelReportsItsAchievementAndSavesTheSticker()
+    {
+        Harness game = new Harness(online: true);
+        FinishLevelOne(game);
+
+        Assert.Contains("[GameServices] achievement ACHIEVEMENT_ID_THE_FARMER 100%", game.Output);
+        Assert.Contains("[Firebase] event unlock_achievement achievement_id=ACHIEVEMENT_ID_THE_FARMER", game.Output);
+        Assert.Contains("farm_hay_bale", File.ReadAllText(ServerProfile(game)));
+        game.AssertNoException();
+    }
+
+    [Fact]
+    public void ARewardedAdIsRequestedShownAndRewardsItsPlacement()
+    {
+        Harness game = new Harness(online: true);
+        List<object> available = Watch(game, GameMessageConfig.AD_AVAILABLE);
+        List<object> rewarded = Watch(game, GameMessageConfig.ADS_REWARD_USER);
+
+        Messages(game).Send(GameMessageConfig.ADS_REQUEST_REWARDED_VIDEO, "shop_rewarded");
+        game.Run("wait 1");
+        Messages(game).Send(GameMessageConfig.ADS_SHOW_REWARDED_VIDEO, "shop_rewarded");
+        string log = game.Run("wait 1");
+
+        Assert.Equal(new object[] { "shop_rewarded" }, available);
+        Assert.Equal(new object[] { "shop_rewarded" }, rewarded);
+        Assert.Contains("[Firebase] event rewarded_ad_initiated screen_name=shop_rewarded", log);
+        Assert.Contains("[Firebase] event rewarded_ad_completed", log);
+    }
+
+    [Fact]
+    public void AnalyticsMessagesReachBothProvidersAndAPurchaseReachesFacebook()
+    {
+        Harness game = new Harness(online: true);
+        Assert.Contains("[AppsFlyer] app launch", game.Output);
+        Assert.Contains("[MobileAnalytics] event Screen name=TitleScreen", game.Output);
+
+        string log = game.Run("tap facebookButton", "wait 1");
+        StartFarm(game);
+        Messages(game).Send(GameMessageConfig.REQUEST_SPEND_CURRENCY, 1);
+        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_SUCCESS, new Anal.PurchaseData
+        {
+            itemUniqueID = "hints_10", itemIndividualPrice = "0.99", transactionRevenue = "0.99", transactionCurrencyCode = "USD"
+        });
+        log += game.Run("wait 1");
+
+        Assert.Contains("[MobileAnalytics] event title_screen category=title_screen action=facebook_login_success label=login", log);
+        Assert.Contains("[Firebase] event user_login platform=facebook screen_name=title_screen", log);
+        Assert.Contains("[Firebase] event spend_virtual_currency item_name=hint virtual_currency_name=hint value=1 screen_name=game_screen", log);
+        Assert.Contains("[AppsFlyer] event af_purchase af_currency=USD af_revenue=0.99 af_content_id=hints_10", log);
+        Assert.Contains("[MobileAnalytics] event Transaction", log);
+        Assert.Contains("[Facebook] purchase 0.99 USD productID=hints_10", log);
+    }
+
+    [Fact]
+    public void AFeedShareLogsInFirstAndThenSharesTheSticker()
+    {
+        Harness game = new Harness(online: true);
+
+        Messages(game).Send(GameMessageConfig.FB_NEWSFEED_SHARE, "cow");
+        string first = game.Run("wait 1");
+        Messages(game).Send(GameMessageConfig.FB_NEWSFEED_SHARE, "cow");
+        string second = game.Run("wait 1");
+
+        Assert.Contains("[Facebook] logged in", first);
+        Assert.DoesNotContain("feed share", first);
+        Assert.Contains("[Facebook] feed share", second);
+        Assert.Contains("[Firebase] event share platform=facebook content_type=newsfeed sticker_name=cow", second);
+    }
+
+    [Fact]
+    public void TheWebAssetIsDownloadedIntoTheDataFolder()
+    {
+        Harness game = new Harness(online: true);
+
+        Assert.Equal(File.ReadAllBytes(Path.Combine(Harness.NetFolder, "misc-assets.example", "silhouwhat", "unityanimals")),
+                     File.ReadAllBytes(Path.Combine(game.DataFolder, "unityanimals")));
+    }
+
+    // The rules and error paths these jobs rest on
+
+    [Fact]
+    public void ALoginAfterPlayHasStartedStoresTheUserWithoutReloadingTheProfile()
+    {
+        Harness game = new Harness(online: true);
+        StartFarm(game);
+        EditServerProfile(game, profile => profile["balance"] = 9);
+        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+
+        Messages(game).Send(GameMessageConfig.FB_LOGIN, null);
+        string log = game.Run("wait 1");
+
+        Assert.Equal(true, ready[0]);
+        Assert.Equal("Sam", game.Config.playerProfile.facebook.first_name);
+        Assert.DoesNotContain("getUserData", log);
+        Assert.Equal(3, game.Config.playerProfile.balance);
+    }
+
+    [Fact]
+    public void AServerErrorAnswerEndsInTheFailedMessageAndLeavesProfileAndServerTimeAlone()
+    {
+        Harness game = new Harness(online: true);
+        PlayerProfileJSON before = game.Config.playerProfile;
+        File.WriteAllText(ServerProfile(game), "not json");
+        List<object> failed = Watch(game, GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE_FAILED);
+
+        Messages(game).Send(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE, null);
+        game.Run("wait 1");
+
+        Assert.Single(failed);
+        Assert.Same(before, game.Config.playerProfile);
+        Assert.InRange(Argo().ServerTime.EstimatedTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
+    }
+
+    [Fact]
+    public void PurchasesAreIgnoredUntilTheFirstCloudSaveSucceeds()
+    {
+        string data = Directory.CreateTempSubdirectory("game-test-").FullName;
+        File.WriteAllText(Path.Combine(data, "server"), "in the way of the server's folder");
+        Harness game = new Harness(online: true, dataFolder: data);
+
+        Assert.False(Argo().Validator.IsReady);
+        Assert.Equal(0, game.Config.playerProfile.firstSuccessfulSaveTS);
+        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
+        Assert.DoesNotContain("[IAP] purchase", game.Run("wait 1"));
+
+        File.Delete(Path.Combine(data, "server"));
+        Messages(game).Send(GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE, null);
+        game.Run("wait 1");
+        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
+
+        Assert.True(game.Config.playerProfile.firstSuccessfulSaveTS > 0);
+        Assert.Contains("[IAP] purchase hints_10 declined", game.Run("wait 1"));
+    }
+
+    [Fact]
+    public void AfterSigningOutOfGameServicesAchievementsAreRefusedUntilSignedInAgain()
+    {
+        Harness game = new Harness(online: true);
+        MessageManager messages = Messages(game);
+        List<object> ready = Watch(game, GameMessageConfig.GAME_SERVICES_READY);
+
+        messages.Send(GameMessageConfig.SHOW_ACHIEVEMENTS, null);
+        messages.Send(GameMessageConfig.GAME_SERVICES_LOGOUT, null);
+        messages.Send(GameMessageConfig.REPORT_ACHIEVEMENT, GPGSConstants.achievement_the_wild);
+        string signedOut = game.Run("wait 1");
+        messages.Send(GameMessageConfig.GAME_SERVICES_LOGIN_TOGGLE, null);
+        game.Run("wait 1");
+        messages.Send(GameMessageConfig.REPORT_ACHIEVEMENT, GPGSConstants.achievement_the_wild);
+        string signedIn = game.Run("wait 1");
+
+        Assert.Contains("[GameServices] achievements screen", signedOut);
+        Assert.Contains("GPGameServices - achievement not reported: ACHIEVEMENT_ID_THE_WILD", signedOut);
+        Assert.Single(ready);
+        Assert.Contains("[GameServices] achievement ACHIEVEMENT_ID_THE_WILD 100%", signedIn);
+        game.AssertNoException();
+    }
+
+    [Fact]
+    public void AFailedAdRequestIsLoggedUnderItsRewardedOrInterstitialName()
+    {
+        StandIn.Reset();
+        MessageManager messages = new MessageManager(AbstractMessageConfig<GameMessageConfig>.GetMessages());
+        new AdController(messages, new AppConfig(), true);
+        List<string> events = new List<string>();
+        messages.Subscribe(GameMessageConfig.ANALYTICS_GAMEPLAY_EVENT, data => events.Add(((Anal.EventData)data).eventCategory + " " + ((Anal.EventData)data).eventAction));
+
+        messages.Send(GameMessageConfig.ADS_REQUEST_REWARDED_VIDEO, "shop_rewarded");
+        messages.Send(GameMessageConfig.ADS_REQUEST_INTERSTITIAL, "level_end");
+        StandIn.Frame();
+
+        Assert.Equal(new[] { "AdRequestFailure rewarded_ad_shop_rewarded_failed", "AdRequestFailure interstitial_level_end_failed" }, events);
+    }
+
+    // Helpers
+
+    private static MessageManager Messages(Harness game)
+    {
+        return game.Controller<MessageManager>("_messageManager");
+    }
+
+    private static List<object> Watch(Harness game, string message)
+    {
+        List<object> sent = new List<object>();
+        Messages(game).Subscribe(message, sent.Add);
+        return sent;
+    }
+
+    private static int Count(string text, string part)
+    {
+        return text.Split(part).Length - 1;
+    }
+
+    private static Argo Argo()
+    {
+        return Host.EntryPoint.pluginContainer.argo;
+    }
+
+    private static string ServerProfile(Harness game)
+    {
+        return Path.Combine(game.DataFolder, "server", "userData.json");
+    }
+
+    private static void EditServerProfile(Harness game, Action<JsonNode> edit)
+    {
+        JsonNode profile = JsonNode.Parse(File.ReadAllText(ServerProfile(game)));
+        edit(profile);
+        File.WriteAllText(ServerProfile(game), profile.ToJsonString());
+    }
+
+    private static void StartFarm(Harness game)
+    {
+        Messages(game).Send(GameMessageConfig.GAME_START, new GameStartData { packName = "Farm", levelData = game.Config.gameConfig.levels[0] });
+    }
+
+    /// <summary>
+    /// Plays the last sticker of Farm, the one pack of level 1 not yet done, as the play screens
+    /// would drive GameController.
+    /// </summary>
+    private static void FinishLevelOne(Harness game)
+    {
+        game.Config.GetCompletionJSONFromPackName("Food").packAlreadyCompleted = true;
+        game.Config.GetCompletionJSONFromPackName("Toys").packAlreadyCompleted = true;
+        game.Config.GetCompletionJSONFromPackName("Farm").currentSilhouwhatIndex = 3;
+        MessageManager messages = Messages(game);
+        StartFarm(game);
+        messages.Send(GameMessageConfig.PAINTBALL_SELECTED, "blue");
+        messages.Send(GameMessageConfig.FIRE_PAINTBALL, new Vector3(540f, 1100f, 0f));
+        game.Run("wait 1");
+        messages.Send(GameMessageConfig.CORRECT_GUESS_ANIMATION_COMPLETE, null);
+        messages.Send(GameMessageConfig.GAME_FINISH_SILHOUWHAT, null);
+        messages.Send(GameMessageConfig.GAME_CONTINUE, null);
+        game.Run("wait 1");
+    }
+}
