@@ -331,6 +331,7 @@ public class ScreenController : AbstractViewController
 
     protected void OnPackButtonPressed(string packName, int buttonIndex, LevelJSON levelData)
     {
+        FirebaseManager.LogLevelStart(levelData.levelName);
         SendMessage(GameMessageConfig.GAME_START, new GameStartData() { packName = packName, levelData = levelData });
     }
 
@@ -475,7 +476,7 @@ public class ScreenController : AbstractViewController
                 SendMessage(GameMessageConfig.REQUEST_SPEND_CURRENCY, 1);
                 break;
             case "fbshare":
-                SendMessage(GameMessageConfig.FB_NEWSFEED_SHARE, null);
+                SendMessage(GameMessageConfig.FB_NEWSFEED_SHARE, _currentStickerId);
                 break;
             default:
                 break;

@@ -263,7 +263,7 @@ public class WindowTests
         Assert.Equal(3, game.Config.playerProfile.balance);
         game.Run("tap confirmButton", "tap Shop(Clone)/closeButton");
 
-        Send(game, GameMessageConfig.IAP_PURCHASE_SUCCESS, null);
+        Send(game, GameMessageConfig.IAP_PURCHASE_SUCCESS, new Anal.PurchaseData { itemUniqueID = "hints_10", itemIndividualPrice = "0.99", transactionRevenue = "0.99", transactionCurrencyCode = "USD" });
         Assert.Contains("titleText \"THANK YOU!\"", game.Run("show", "tap confirmButton"));
         Send(game, GameMessageConfig.ARGO_SYNC_FAILED, null);
         Assert.Contains("titleText \"SYNC FAILED\"", game.Run("show", "tap confirmButton"));
