@@ -74,6 +74,7 @@ public class ScreenController : AbstractViewController
         Subscribe(GameMessageConfig.CREATE_MAIN_VIEWS, OnCreateMainViews);
         Subscribe(GameMessageConfig.MENU_ENTER, OnMenuEnter);
         Subscribe(GameMessageConfig.ARGO_USER_READY, OnArgoUserReady);
+        Subscribe(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE_COMPLETE, OnProfileLoaded);
         Subscribe(GameMessageConfig.SCREEN_TRANSITION_READY, OnTransitionReady);
         Subscribe(GameMessageConfig.BACK_BUTTON_PRESSED, OnBackButtonPressed);
         Subscribe(GameMessageConfig.SWIPE_GESTURE, OnSwipe);
@@ -192,6 +193,18 @@ public class ScreenController : AbstractViewController
         if (_mainViewsCreated)
         {
             _title.SetFacebookLoginStatus((bool)data);
+        }
+    }
+
+    /// <summary>
+    /// A profile loaded once the views exist, after a login before play, shows its hints in the
+    /// top bar.
+    /// </summary>
+    protected void OnProfileLoaded(object data)
+    {
+        if (_mainViewsCreated)
+        {
+            SendMessage(GameMessageConfig.TOGGLE_TOP_BAR, true);
         }
     }
 

@@ -38,6 +38,7 @@ public class OnlineTests
         Assert.Equal(-144f, music);
         string shown = game.Run("show");
         Assert.Equal(1, Count(shown, "TopBar(Clone)"));
+        Assert.Contains("hints \"9\"", shown);
         Assert.Equal(1, Count(shown, "TransitionCharacterWipe(Clone)"));
         game.AssertNoException();
     }
