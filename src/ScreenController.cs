@@ -158,6 +158,7 @@ public class ScreenController : AbstractViewController
             return;
         }
 
+        Debug.Log("CREATING MAIN VIEWS");
         _mainViewsCreated = true;
         CreateViews(MAIN_SCREENS);
         AddViewListeners();
@@ -179,6 +180,7 @@ public class ScreenController : AbstractViewController
     /// </summary>
     protected void OnMenuEnter(object data)
     {
+        Debug.Log("ENTERING MENU");
         Hide(LOADING_SCREEN);
         _title.SetFacebookLoginStatus((bool)data);
         ShowScreen(TITLE_SCREEN);

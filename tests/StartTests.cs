@@ -15,6 +15,8 @@ public class StartTests
 
         Assert.Contains("LOADING CONFIG", game.Output);
         Assert.Contains("GameController - ASSETS_LOADED", game.Output);
+        Assert.Contains("CREATING MAIN VIEWS", game.Output);
+        Assert.Contains("ENTERING MENU", game.Output);
         Assert.Contains("[Firebase] event loading_screen_complete", game.Output);
         Assert.Contains("TitleScreen(Clone)", shown);
         Assert.Contains("startButton", shown);
