@@ -15,8 +15,8 @@ namespace Amazon.Lambda
     {
         public static string Invoke(string functionName, string payload)
         {
-            string net = Environment.GetEnvironmentVariable("STANDIN_NET");
-            if (string.IsNullOrEmpty(net) || !Directory.Exists(net))
+            string net = StandIn.Net;
+            if (net == null)
             {
                 throw new Exception("No network");
             }

@@ -128,8 +128,8 @@ namespace UnityEngine.Purchasing
         {
             StandIn.Later(() =>
             {
-                string net = Environment.GetEnvironmentVariable("STANDIN_NET");
-                string path = string.IsNullOrEmpty(net) ? null : Path.Combine(net, "store", "catalog.json");
+                string net = StandIn.Net;
+                string path = net == null ? null : Path.Combine(net, "store", "catalog.json");
                 var catalog = File.Exists(path)
                     ? JsonSerializer.Deserialize<Dictionary<string, ProductMetadata>>(File.ReadAllText(path))
                     : new Dictionary<string, ProductMetadata>();

@@ -61,10 +61,10 @@ namespace UnityEngine.Networking
         {
             StandIn.Later(() =>
             {
-                string net = Environment.GetEnvironmentVariable("STANDIN_NET");
+                string net = StandIn.Net;
                 var uri = new Uri(url);
-                string file = string.IsNullOrEmpty(net) ? null : Path.Combine(net, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
-                if (file == null || !Directory.Exists(net))
+                string file = net == null ? null : Path.Combine(net, uri.Host, Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/'));
+                if (file == null)
                 {
                     done(new byte[0], "Cannot resolve destination host");
                 }

@@ -58,8 +58,7 @@ namespace UnityEngine
         {
             get
             {
-                return Directory.Exists(Environment.GetEnvironmentVariable("STANDIN_NET") ?? "")
-                    ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
+                return StandIn.Net != null ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
             }
         }
 

@@ -33,6 +33,16 @@ namespace UnityEngine
         /// <summary>Stand-ins with static state clear it here.</summary>
         public static event Action OnReset;
 
+        /// <summary>The folder that stands for the network: STANDIN_NET while it names an existing folder, else null (offline).</summary>
+        internal static string Net
+        {
+            get
+            {
+                string net = Environment.GetEnvironmentVariable("STANDIN_NET");
+                return string.IsNullOrEmpty(net) || !System.IO.Directory.Exists(net) ? null : net;
+            }
+        }
+
         public static void Reset()
         {
             foreach (GameObject g in roots.ToArray())
