@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -58,6 +59,20 @@ public class Harness
             File.Copy(file, target);
         }
         return copy;
+    }
+
+    /// <summary>The game's MessageManager, to send messages as a view or controller would.</summary>
+    public MessageManager Messages
+    {
+        get { return Controller<MessageManager>("_messageManager"); }
+    }
+
+    /// <summary>Every data sent with the message from now on.</summary>
+    public List<object> Watch(string type)
+    {
+        List<object> sent = new List<object>();
+        Messages.Subscribe(type, data => sent.Add(data));
+        return sent;
     }
 
     public AppConfig Config

@@ -19,8 +19,8 @@ public class OnlineTests
         Harness game = new Harness(online: true);
         EditServerProfile(game, profile => { profile["balance"] = 9; profile["musicVolume"] = 0; });
         string emailAtSync = null;
-        Messages(game).Subscribe(GameMessageConfig.ARGO_SYNC_FB_USER, data => emailAtSync = game.Config.playerProfile.facebook_email);
-        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+        game.Messages.Subscribe(GameMessageConfig.ARGO_SYNC_FB_USER, data => emailAtSync = game.Config.playerProfile.facebook_email);
+        List<object> ready = game.Watch(GameMessageConfig.ARGO_USER_READY);
 
         string log = game.Run("tap facebookButton", "wait 1");
 
@@ -47,8 +47,8 @@ public class OnlineTests
     public void AFailedLoginResetsTheAuthAndSyncsAnonymously()
     {
         Harness game = new Harness(online: true);
-        List<object> failed = Watch(game, GameMessageConfig.FB_LOGIN_FAIL);
-        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+        List<object> failed = game.Watch(GameMessageConfig.FB_LOGIN_FAIL);
+        List<object> ready = game.Watch(GameMessageConfig.ARGO_USER_READY);
         StandInFacebook.CancelNextLogin();
 
         string log = game.Run("tap facebookButton", "wait 1");
@@ -67,12 +67,12 @@ public class OnlineTests
     {
         Harness game = new Harness(online: true);
         game.Run("tap facebookButton", "wait 1");
-        Messages(game).Send(GameMessageConfig.ADD_CURRENCY, 1);
+        game.Messages.Send(GameMessageConfig.ADD_CURRENCY, 1);
         game.Run("wait 1");
         Assert.Contains("sam.local", File.ReadAllText(ServerProfile(game)));
-        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+        List<object> ready = game.Watch(GameMessageConfig.ARGO_USER_READY);
 
-        Messages(game).Send(GameMessageConfig.FB_LOGOUT, null);
+        game.Messages.Send(GameMessageConfig.FB_LOGOUT, null);
         string log = game.Run("wait 1");
 
         Assert.Equal(false, ready[0]);
@@ -88,9 +88,9 @@ public class OnlineTests
     public void ACurrencyChangeIsSavedToTheServerAndASecondStartLoadsTheStoredCopy()
     {
         Harness game = new Harness(online: true);
-        List<object> saved = Watch(game, GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE_COMPLETE);
+        List<object> saved = game.Watch(GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE_COMPLETE);
 
-        Messages(game).Send(GameMessageConfig.ADD_CURRENCY, 2);
+        game.Messages.Send(GameMessageConfig.ADD_CURRENCY, 2);
         game.Run("wait 1");
 
         Assert.Single(saved);
@@ -107,13 +107,13 @@ public class OnlineTests
     public void AnUnpaidPurchaseFailsAndAPaidOneIsRefusedByTheServerWithoutHints()
     {
         Harness game = new Harness(online: true);
-        List<object> failures = Watch(game, GameMessageConfig.IAP_PURCHASE_FAILURE);
-        List<object> dispensed = Watch(game, GameMessageConfig.IAP_DISPENSE_PRODUCT_REQUEST);
+        List<object> failures = game.Watch(GameMessageConfig.IAP_PURCHASE_FAILURE);
+        List<object> dispensed = game.Watch(GameMessageConfig.IAP_DISPENSE_PRODUCT_REQUEST);
 
-        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
+        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
         string unpaid = game.Run("wait 1");
         StandInStore.PayNextPurchase();
-        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_25");
+        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_25");
         string paid = game.Run("wait 1");
 
         Assert.Contains("[Firebase] event in_app_purchase_initiated screen_name=shop product_id=hints_10", unpaid);
@@ -142,12 +142,12 @@ public class OnlineTests
     public void ARewardedAdIsRequestedShownAndRewardsItsPlacement()
     {
         Harness game = new Harness(online: true);
-        List<object> available = Watch(game, GameMessageConfig.AD_AVAILABLE);
-        List<object> rewarded = Watch(game, GameMessageConfig.ADS_REWARD_USER);
+        List<object> available = game.Watch(GameMessageConfig.AD_AVAILABLE);
+        List<object> rewarded = game.Watch(GameMessageConfig.ADS_REWARD_USER);
 
-        Messages(game).Send(GameMessageConfig.ADS_REQUEST_REWARDED_VIDEO, "shop_rewarded");
+        game.Messages.Send(GameMessageConfig.ADS_REQUEST_REWARDED_VIDEO, "shop_rewarded");
         game.Run("wait 1");
-        Messages(game).Send(GameMessageConfig.ADS_SHOW_REWARDED_VIDEO, "shop_rewarded");
+        game.Messages.Send(GameMessageConfig.ADS_SHOW_REWARDED_VIDEO, "shop_rewarded");
         string log = game.Run("wait 1");
 
         Assert.Equal(new object[] { "shop_rewarded" }, available);
@@ -165,8 +165,8 @@ public class OnlineTests
 
         string log = game.Run("tap facebookButton", "wait 1");
         StartFarm(game);
-        Messages(game).Send(GameMessageConfig.REQUEST_SPEND_CURRENCY, 1);
-        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_SUCCESS, new Anal.PurchaseData
+        game.Messages.Send(GameMessageConfig.REQUEST_SPEND_CURRENCY, 1);
+        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_SUCCESS, new Anal.PurchaseData
         {
             itemUniqueID = "hints_10", itemIndividualPrice = "0.99", transactionRevenue = "0.99", transactionCurrencyCode = "USD"
         });
@@ -185,9 +185,9 @@ public class OnlineTests
     {
         Harness game = new Harness(online: true);
 
-        Messages(game).Send(GameMessageConfig.FB_NEWSFEED_SHARE, "cow");
+        game.Messages.Send(GameMessageConfig.FB_NEWSFEED_SHARE, "cow");
         string first = game.Run("wait 1");
-        Messages(game).Send(GameMessageConfig.FB_NEWSFEED_SHARE, "cow");
+        game.Messages.Send(GameMessageConfig.FB_NEWSFEED_SHARE, "cow");
         string second = game.Run("wait 1");
 
         Assert.Contains("[Facebook] logged in", first);
@@ -213,9 +213,9 @@ public class OnlineTests
         Harness game = new Harness(online: true);
         StartFarm(game);
         EditServerProfile(game, profile => profile["balance"] = 9);
-        List<object> ready = Watch(game, GameMessageConfig.ARGO_USER_READY);
+        List<object> ready = game.Watch(GameMessageConfig.ARGO_USER_READY);
 
-        Messages(game).Send(GameMessageConfig.FB_LOGIN, null);
+        game.Messages.Send(GameMessageConfig.FB_LOGIN, null);
         string log = game.Run("wait 1");
 
         Assert.Equal(true, ready[0]);
@@ -230,9 +230,9 @@ public class OnlineTests
         Harness game = new Harness(online: true);
         PlayerProfileJSON before = game.Config.playerProfile;
         File.WriteAllText(ServerProfile(game), "not json");
-        List<object> failed = Watch(game, GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE_FAILED);
+        List<object> failed = game.Watch(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE_FAILED);
 
-        Messages(game).Send(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE, null);
+        game.Messages.Send(GameMessageConfig.ARGO_LOAD_PLAYER_PROFILE, null);
         game.Run("wait 1");
 
         Assert.Single(failed);
@@ -249,13 +249,13 @@ public class OnlineTests
 
         Assert.False(Argo().Validator.IsReady);
         Assert.Equal(0, game.Config.playerProfile.firstSuccessfulSaveTS);
-        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
+        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
         Assert.DoesNotContain("[IAP] purchase", game.Run("wait 1"));
 
         File.Delete(Path.Combine(data, "server"));
-        Messages(game).Send(GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE, null);
+        game.Messages.Send(GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE, null);
         game.Run("wait 1");
-        Messages(game).Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
+        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
 
         Assert.True(game.Config.playerProfile.firstSuccessfulSaveTS > 0);
         Assert.Contains("[IAP] purchase hints_10 declined", game.Run("wait 1"));
@@ -265,8 +265,8 @@ public class OnlineTests
     public void AfterSigningOutOfGameServicesAchievementsAreRefusedUntilSignedInAgain()
     {
         Harness game = new Harness(online: true);
-        MessageManager messages = Messages(game);
-        List<object> ready = Watch(game, GameMessageConfig.GAME_SERVICES_READY);
+        MessageManager messages = game.Messages;
+        List<object> ready = game.Watch(GameMessageConfig.GAME_SERVICES_READY);
 
         messages.Send(GameMessageConfig.SHOW_ACHIEVEMENTS, null);
         messages.Send(GameMessageConfig.GAME_SERVICES_LOGOUT, null);
@@ -302,18 +302,6 @@ public class OnlineTests
 
     // Helpers
 
-    private static MessageManager Messages(Harness game)
-    {
-        return game.Controller<MessageManager>("_messageManager");
-    }
-
-    private static List<object> Watch(Harness game, string message)
-    {
-        List<object> sent = new List<object>();
-        Messages(game).Subscribe(message, sent.Add);
-        return sent;
-    }
-
     private static int Count(string text, string part)
     {
         return text.Split(part).Length - 1;
@@ -338,7 +326,7 @@ public class OnlineTests
 
     private static void StartFarm(Harness game)
     {
-        Messages(game).Send(GameMessageConfig.GAME_START, new GameStartData { packName = "Farm", levelData = game.Config.gameConfig.levels[0] });
+        game.Messages.Send(GameMessageConfig.GAME_START, new GameStartData { packName = "Farm", levelData = game.Config.gameConfig.levels[0] });
     }
 
     /// <summary>
@@ -350,7 +338,7 @@ public class OnlineTests
         game.Config.GetCompletionJSONFromPackName("Food").packAlreadyCompleted = true;
         game.Config.GetCompletionJSONFromPackName("Toys").packAlreadyCompleted = true;
         game.Config.GetCompletionJSONFromPackName("Farm").currentSilhouwhatIndex = 3;
-        MessageManager messages = Messages(game);
+        MessageManager messages = game.Messages;
         StartFarm(game);
         messages.Send(GameMessageConfig.PAINTBALL_SELECTED, "blue");
         messages.Send(GameMessageConfig.FIRE_PAINTBALL, new Vector3(540f, 1100f, 0f));

@@ -45,13 +45,6 @@ public class PlayTests
         game.Run("wait 2", "tap continueButton");
     }
 
-    static List<object> Watch(Harness game, string message)
-    {
-        List<object> sent = new List<object>();
-        game.Controller<MessageManager>("_messageManager").Subscribe(message, data => sent.Add(data));
-        return sent;
-    }
-
     static List<string> Fired(string path)
     {
         return StandIn.Find(path).GetComponent<Animator>().fired;
@@ -71,8 +64,8 @@ public class PlayTests
     public void A_APlayerPaintsTheFirstStickerGuessesWrongTakesAHintAndSolvesIt()
     {
         Harness game = new Harness();
-        List<object> sounds = Watch(game, GameMessageConfig.PLAY_SOUND);
-        List<object> shop = Watch(game, GameMessageConfig.SHOW_SHOP);
+        List<object> sounds = game.Watch(GameMessageConfig.PLAY_SOUND);
+        List<object> shop = game.Watch(GameMessageConfig.SHOW_SHOP);
         game.Run("tap startButton", "tap packButton1");
         string shown = game.Run("show");
         Assert.Contains("silhouwhatSprite [farm_cow]", shown);
@@ -107,7 +100,7 @@ public class PlayTests
         game.Run("tap C/C");
         Assert.Equal(new[] { "C" }, Tiles("_answerArea"));
 
-        game.Controller<MessageManager>("_messageManager").Send(GameMessageConfig.CLEAR_CURRENCY, null);
+        game.Messages.Send(GameMessageConfig.CLEAR_CURRENCY, null);
         game.Run("tap hintButton");
         Assert.Equal(new object[] { "gameplay" }, shop);
         Assert.Equal(new[] { "C" }, Tiles("_answerArea"));
@@ -231,7 +224,7 @@ public class PlayTests
     {
         Harness game = Play();
         Solve(game, "blue");
-        List<object> popups = Watch(game, GameMessageConfig.SHOW_POPUP);
+        List<object> popups = game.Watch(GameMessageConfig.SHOW_POPUP);
         string shown = game.Run("tap backButton", "tap stickerBookButton", "show");
         Assert.Contains("categoryTitle \"Farm\"", shown);
         Assert.Contains("stickerItem1\n        spriteImage [farm_cow]", shown);
@@ -260,9 +253,9 @@ public class PlayTests
     public void F_BackAndEscapeReturnToThePreviousScreenAndLeavePlayThroughTheQuit()
     {
         Harness game = new Harness();
-        List<object> screens = Watch(game, GameMessageConfig.ANALYTICS_LOG_SCREEN);
-        List<object> music = Watch(game, GameMessageConfig.PLAY_MUSIC);
-        List<object> quits = Watch(game, GameMessageConfig.GAME_QUIT_TO_MENU);
+        List<object> screens = game.Watch(GameMessageConfig.ANALYTICS_LOG_SCREEN);
+        List<object> music = game.Watch(GameMessageConfig.PLAY_MUSIC);
+        List<object> quits = game.Watch(GameMessageConfig.GAME_QUIT_TO_MENU);
         game.Run("tap startButton", "key escape", "tap startButton", "tap stickerBookButton", "key escape",
                  "tap stickerBookButton", "tap backButton", "tap packButton1", "tap backButton", "tap packButton1", "key escape", "key escape");
 
@@ -280,7 +273,7 @@ public class PlayTests
     public void TilesAndHintsWaitForTheFirstShotAndABallDroppedOffTheStickerIsNotUsed()
     {
         Harness game = Play();
-        List<object> guesses = Watch(game, GameMessageConfig.GUESS_SUBMITTED);
+        List<object> guesses = game.Watch(GameMessageConfig.GUESS_SUBMITTED);
         game.Run("tap C", "tap O", "tap W", "down blue", "up");
 
         Assert.Empty(guesses);
@@ -295,14 +288,14 @@ public class PlayTests
     public void TheGameScreenSharesAndTheTitleFollowsTheSignIn()
     {
         Harness game = new Harness();
-        List<object> feed = Watch(game, GameMessageConfig.FB_NEWSFEED_SHARE);
+        List<object> feed = game.Watch(GameMessageConfig.FB_NEWSFEED_SHARE);
         game.Run("tap startButton", "tap packButton1", "tap shareBTNAndroid", "tap fbShareButton");
         Assert.Contains("[NativeShare] screenshot.png: Any clue what this is? Download Sticker Splat Legends at https://share.example/sticker", game.Output);
         Assert.Contains("share platform=native content_type=sticker sticker_name=farm_cow", game.Output);
         Assert.Equal(1, game.SavedProfile.userData.shareCount);
         Assert.Single(feed);
 
-        MessageManager messages = game.Controller<MessageManager>("_messageManager");
+        MessageManager messages = game.Messages;
         game.Run("key escape", "key escape");
         messages.Send(GameMessageConfig.ARGO_USER_READY, true);
         Assert.Null(StandIn.Find("facebookButton"));

@@ -88,8 +88,7 @@ public class StartTests
     public void EscapeOnTheTitleScreenSendsNothingBack()
     {
         Harness game = new Harness();
-        List<object> sent = new List<object>();
-        game.Controller<MessageManager>("_messageManager").Subscribe(GameMessageConfig.BACK_BUTTON_PRESSED, data => sent.Add(data));
+        List<object> sent = game.Watch(GameMessageConfig.BACK_BUTTON_PRESSED);
 
         game.Run("key escape");
 

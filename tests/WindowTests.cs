@@ -10,18 +10,6 @@ using Xunit;
 /// </summary>
 public class WindowTests
 {
-    private static List<object> Watch(Harness game, string type)
-    {
-        List<object> sent = new List<object>();
-        game.Controller<MessageManager>("_messageManager").Subscribe(type, data => sent.Add(data));
-        return sent;
-    }
-
-    private static void Send(Harness game, string type, object data)
-    {
-        game.Controller<MessageManager>("_messageManager").Send(type, data);
-    }
-
     private static float Mixer(string name)
     {
         float value;
@@ -86,14 +74,14 @@ public class WindowTests
     {
         Harness game = new Harness(online: true);
 
-        Send(game, GameMessageConfig.GAME_END, 5);
+        game.Messages.Send(GameMessageConfig.GAME_END, 5);
         string shown = game.Run("show");
         Assert.Contains("hintAmountText \"5\"", shown);
         Assert.Contains("RewardedAdButton [button] (disabled)", shown);
         game.Run("tap ContinueButton");
         Assert.Equal(8, game.Config.playerProfile.balance);
 
-        Send(game, GameMessageConfig.GAME_END, 5);
+        game.Messages.Send(GameMessageConfig.GAME_END, 5);
         shown = game.Run("wait 1", "tap RewardedAdButton", "wait 1", "show");
         Assert.Equal(18, game.Config.playerProfile.balance);
         Assert.DoesNotContain("HintsReward", shown);
@@ -104,10 +92,10 @@ public class WindowTests
     public void D_TheRateUsPromptAppearsOnceAfterEnoughStickersAndRecordsTheAnswer()
     {
         Harness game = new Harness();
-        List<object> rate = Watch(game, GameMessageConfig.NATIVE_VIEW_RATE_APP);
+        List<object> rate = game.Watch(GameMessageConfig.NATIVE_VIEW_RATE_APP);
         game.Config.playerProfile.overallCompletedStickers = 5;
 
-        Send(game, GameMessageConfig.GAME_QUIT_TO_MENU, true);
+        game.Messages.Send(GameMessageConfig.GAME_QUIT_TO_MENU, true);
         string log = game.Run("show", "tap yesButton");
         Assert.Contains("RateUs(Clone)", log);
         Assert.Contains("love_prompt", log);
@@ -115,7 +103,7 @@ public class WindowTests
         Assert.Single(rate);
         Assert.True(game.SavedProfile.hasRatedGame);
 
-        Send(game, GameMessageConfig.GAME_QUIT_TO_MENU, true);
+        game.Messages.Send(GameMessageConfig.GAME_QUIT_TO_MENU, true);
         Assert.DoesNotContain("RateUs", game.Run("show"));
         game.AssertNoException();
     }
@@ -124,10 +112,10 @@ public class WindowTests
     public void E_TheStickerCloseupShowsTheStickerAndPlaysItsCategory()
     {
         Harness game = new Harness();
-        List<object> starts = Watch(game, GameMessageConfig.GAME_START);
+        List<object> starts = game.Watch(GameMessageConfig.GAME_START);
         AddProgress(game, "farm_pig", 3);
 
-        Send(game, GameMessageConfig.SHOW_POPUP, new GameSummary { packName = "Farm", silhouwhatIndex = 1 });
+        game.Messages.Send(GameMessageConfig.SHOW_POPUP, new GameSummary { packName = "Farm", silhouwhatIndex = 1 });
         string shown = game.Run("show");
         Assert.Contains("titleText \"pig\"", shown);
         Assert.Contains("silhouwhatImage [farm_pig]", shown);
@@ -164,16 +152,16 @@ public class WindowTests
     public void WindowsOverTheGameScreenPauseAndFilterTheMusicUntilTheLastOneCloses()
     {
         Harness game = new Harness();
-        List<object> pauses = Watch(game, GameMessageConfig.GAME_PAUSE);
-        List<object> resumes = Watch(game, GameMessageConfig.GAME_RESUME);
+        List<object> pauses = game.Watch(GameMessageConfig.GAME_PAUSE);
+        List<object> resumes = game.Watch(GameMessageConfig.GAME_RESUME);
         AudioLowPassFilter filter = StandIn.Find("Music").GetComponent<AudioLowPassFilter>();
 
         game.Run("tap settingsButton", "tap closeButton");
         Assert.Empty(pauses);
 
-        Send(game, GameMessageConfig.ANALYTICS_LOG_SCREEN, new Anal.ScreenData { currentScreenName = "GameScreen" });
+        game.Messages.Send(GameMessageConfig.ANALYTICS_LOG_SCREEN, new Anal.ScreenData { currentScreenName = "GameScreen" });
         game.Run("tap settingsButton");
-        Send(game, GameMessageConfig.SHOW_SHOP, "gameplay");
+        game.Messages.Send(GameMessageConfig.SHOW_SHOP, "gameplay");
         Assert.Single(pauses);
         Assert.True(filter.enabled);
 
@@ -188,15 +176,15 @@ public class WindowTests
     public void EachRewardedAdPaysForTheWindowThatShowedItAndAReplayOffersNoReward()
     {
         Harness game = new Harness(online: true);
-        Send(game, GameMessageConfig.GAME_END, 0);
+        game.Messages.Send(GameMessageConfig.GAME_END, 0);
         Assert.DoesNotContain("HintsReward", game.Run("show"));
 
-        Send(game, GameMessageConfig.GAME_END, 4);
+        game.Messages.Send(GameMessageConfig.GAME_END, 4);
         game.Run("tap shopButton", "tap rewardedAdButton", "wait 1");
         Assert.Equal(6, game.Config.playerProfile.balance);
         Assert.Contains("HintsReward(Clone)", game.Run("show"));
 
-        Send(game, GameMessageConfig.GAME_END, 4);
+        game.Messages.Send(GameMessageConfig.GAME_END, 4);
         game.Run("wait 1", "tap RewardedAdButton", "wait 1");
         Assert.Equal(14, game.Config.playerProfile.balance);
         Assert.Equal(2, game.Config.playerProfile.userData.startedRewardedCount);
@@ -216,7 +204,7 @@ public class WindowTests
         profile.NBInitialOfferTS = 0;
         profile.balance = 0;
         profile.overallCompleteCount = 11;
-        Send(game, GameMessageConfig.GAME_QUIT_TO_MENU, true);
+        game.Messages.Send(GameMessageConfig.GAME_QUIT_TO_MENU, true);
         Assert.True(game.SavedProfile.NBInitialOfferTS > DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60);
 
         string shown = game.Run("show", "tap shopButton", "show");
@@ -229,8 +217,8 @@ public class WindowTests
     public void TheSettingsButtonsSendTheirMessagesAndFollowTheFacebookAndGoogleSignIns()
     {
         Harness game = new Harness();
-        List<object> logouts = Watch(game, GameMessageConfig.GAME_SERVICES_LOGOUT);
-        List<object> rate = Watch(game, GameMessageConfig.NATIVE_VIEW_RATE_APP);
+        List<object> logouts = game.Watch(GameMessageConfig.GAME_SERVICES_LOGOUT);
+        List<object> rate = game.Watch(GameMessageConfig.NATIVE_VIEW_RATE_APP);
         string shown = game.Run("tap settingsButton", "show");
         Assert.DoesNotContain("facebookLoginButton", shown);
         Assert.Contains("Text \"GOOGLE LOGIN\"", shown);
@@ -263,9 +251,9 @@ public class WindowTests
         Assert.Equal(3, game.Config.playerProfile.balance);
         game.Run("tap confirmButton", "tap Shop(Clone)/closeButton");
 
-        Send(game, GameMessageConfig.IAP_PURCHASE_SUCCESS, new Anal.PurchaseData { itemUniqueID = "hints_10", itemIndividualPrice = "0.99", transactionRevenue = "0.99", transactionCurrencyCode = "USD" });
+        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_SUCCESS, new Anal.PurchaseData { itemUniqueID = "hints_10", itemIndividualPrice = "0.99", transactionRevenue = "0.99", transactionCurrencyCode = "USD" });
         Assert.Contains("titleText \"THANK YOU!\"", game.Run("show", "tap confirmButton"));
-        Send(game, GameMessageConfig.ARGO_SYNC_FAILED, null);
+        game.Messages.Send(GameMessageConfig.ARGO_SYNC_FAILED, null);
         Assert.Contains("titleText \"SYNC FAILED\"", game.Run("show", "tap confirmButton"));
 
         Facebook.Unity.StandInFacebook.CancelNextLogin();
@@ -279,7 +267,7 @@ public class WindowTests
         Harness game = new Harness();
         AddProgress(game, "farm_cow", 2);
 
-        Send(game, GameMessageConfig.SHOW_POPUP, new GameSummary { packName = "Farm", silhouwhatIndex = 0 });
+        game.Messages.Send(GameMessageConfig.SHOW_POPUP, new GameSummary { packName = "Farm", silhouwhatIndex = 0 });
         game.Run("wait 1");
         Assert.True(Window<Image>("star2").enabled);
         Assert.False(Window<Image>("star3").enabled);
