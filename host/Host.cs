@@ -75,7 +75,6 @@ public static class Host
         new GameObject("WebAssetLoader").AddComponent<WebAssetLoader>();
 
         GameObject app = new GameObject("Application");
-        app.SetActive(false);
         ApplicationEntryPoint entryPoint = app.AddComponent<ApplicationEntryPoint>();
         entryPoint.screenParent = screens;
         entryPoint.screenViewsPath = "Screens";
@@ -93,7 +92,6 @@ public static class Host
         entryPoint.musicSource = musicSource;
         entryPoint.sfxSource = sfxSource;
         entryPoint.pluginContainer = pluginContainer;
-        app.SetActive(true);
         EntryPoint = entryPoint;
     }
 
