@@ -64,7 +64,7 @@ public class FyberComponent
 
     public void DestroyBanner()
     {
-        _banner?.Close();
+        if (_banner != null) _banner.Close();
         _banner = null;
     }
 
@@ -73,17 +73,22 @@ public class FyberComponent
         AdNetwork.Request(format, placementId, ad =>
         {
             keep(ad);
-            AdAvailable?.Invoke(format.ToString(), placementId);
-        }, reason => RequestFailed?.Invoke(reason, placementId));
+            if (AdAvailable != null) AdAvailable(format.ToString(), placementId);
+        }, reason =>
+        {
+            if (RequestFailed != null) RequestFailed(reason, placementId);
+        });
     }
 
     protected void Show(Ad ad, AdFormat format)
     {
         if (ad == null)
         {
-            AdNotAvailable?.Invoke(format.ToString(), string.Empty);
+            if (AdNotAvailable != null) AdNotAvailable(format.ToString(), string.Empty);
             return;
         }
-        ad.Show(() => AdStarted?.Invoke(ad.PlacementId), () => AdFinished?.Invoke(ad.PlacementId), () => RewardUser?.Invoke(ad.PlacementId));
+        ad.Show(() => { if (AdStarted != null) AdStarted(ad.PlacementId); },
+                () => { if (AdFinished != null) AdFinished(ad.PlacementId); },
+                () => { if (RewardUser != null) RewardUser(ad.PlacementId); });
     }
 }

@@ -13,7 +13,11 @@ public class GPGameServices
 
     public void SignIn()
     {
-        Social.localUser.Authenticate(success => (success ? LogInComplete : LogInFailed)?.Invoke());
+        Social.localUser.Authenticate(success =>
+        {
+            GameServiceAction done = success ? LogInComplete : LogInFailed;
+            if (done != null) done();
+        });
     }
 
     /// <summary>

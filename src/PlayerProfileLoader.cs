@@ -48,8 +48,8 @@ public class PlayerProfileLoader
 	
 	public void SaveProfile(PlayerProfileJSON profile)
 	{
-		// A call made while busy, or before the platform is set, is dropped without raising any event.
-		if (_platform != null && !_isBusySaving && !_isBusyLoading)
+		// A call made while busy is dropped without raising any event.
+		if (!_isBusySaving && !_isBusyLoading)
 		{
 			_isBusySaving = true;
 			

@@ -39,7 +39,6 @@ public class ScreenController : AbstractViewController
     protected AppConfig _appConfig;
     protected PackManager _packManager;
     protected SpriteManager _spriteManager;
-    protected TextManager _textManager;
 
     protected string _currentScreen = string.Empty;
     protected int _loadStepsDone;
@@ -60,7 +59,6 @@ public class ScreenController : AbstractViewController
         _appConfig = appConfig;
         _packManager = packManager;
         _spriteManager = spriteManager;
-        _textManager = textManager;
 
         AddMessageSubscriptions();
     }

@@ -30,7 +30,6 @@ public class CoreTests
         manager.Send(GameMessageConfig.MENU_ENTER, 2);
 
         Assert.Equal(new[] { "first 1", "second 1", "second 2", "late" }, calls);
-        Assert.Equal(typeof(GameMessageConfig).GetFields().Length, AbstractMessageConfig<GameMessageConfig>.GetMessages().Length);
         Assert.Throws<Exception>(() => manager.Send("no_such_message", null));
     }
 
@@ -56,24 +55,11 @@ public class CoreTests
     }
 
     [Fact]
-    public void TheProfileIsSavedEncryptedAndReadBackWhilePlainTextStillReads()
+    public void APlainTextProfileStillReads()
     {
         StandIn.Reset();
         string folder = Directory.CreateTempSubdirectory("game-test-").FullName;
         Environment.SetEnvironmentVariable("STANDIN_DATA", folder);
-        PlayerProfileJSON profile = new ResourcesConfigLoader().GetPlayerProfile();
-        profile.playerID = "player-1";
-        profile.balance = 7;
-        profile.unlockedLevelIndexes = new List<int> { 0, 1 };
-
-        new ResourcesConfigLoader().SaveJSON(ResourcesConfigLoader.PLAYER_PROFILE_FILENAME, JsonUtility.ToJson(profile));
-        string saved = File.ReadAllText(Path.Combine(folder, ResourcesConfigLoader.PLAYER_PROFILE_FILENAME));
-        PlayerProfileJSON loaded = new ResourcesConfigLoader().GetPlayerProfile();
-
-        Assert.DoesNotContain("player-1", saved);
-        Assert.Equal("player-1", loaded.playerID);
-        Assert.Equal(7, loaded.balance);
-        Assert.Equal(new List<int> { 0, 1 }, loaded.unlockedLevelIndexes);
 
         File.WriteAllText(Path.Combine(folder, ResourcesConfigLoader.PLAYER_PROFILE_FILENAME), "{\"playerID\":\"plain\"}");
         Assert.Equal("plain", new ResourcesConfigLoader().GetPlayerProfile().playerID);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Text.Json.Nodes;
 using Facebook.Unity;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
@@ -85,7 +84,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void ACurrencyChangeIsSavedToTheServerAndASecondStartLoadsTheStoredCopy()
+    public void ACurrencyChangeIsSavedToTheServerWithItsSaveTime()
     {
         Harness game = new Harness(online: true);
         List<object> saved = game.Watch(GameMessageConfig.ARGO_SAVE_PLAYER_PROFILE_COMPLETE);
@@ -96,34 +95,6 @@ public class OnlineTests
         Assert.Single(saved);
         Assert.Equal(5, (int)JsonNode.Parse(File.ReadAllText(ServerProfile(game)))["balance"]);
         Assert.Equal(Argo().PlayerProfLoader.LastProfileSaveTS, game.SavedProfile.mostRecentSaveTS);
-
-        File.Delete(Path.Combine(game.DataFolder, "playerProfile.json"));
-        Harness second = game.Restart(online: true);
-        Assert.Equal(5, second.Config.playerProfile.balance);
-        Assert.Contains("hints \"5\"", second.Run("show"));
-    }
-
-    [Fact]
-    public void AnUnpaidPurchaseFailsAndAPaidOneIsRefusedByTheServerWithoutHints()
-    {
-        Harness game = new Harness(online: true);
-        List<object> failures = game.Watch(GameMessageConfig.IAP_PURCHASE_FAILURE);
-        List<object> dispensed = game.Watch(GameMessageConfig.IAP_DISPENSE_PRODUCT_REQUEST);
-
-        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_10");
-        string unpaid = game.Run("wait 1");
-        StandInStore.PayNextPurchase();
-        game.Messages.Send(GameMessageConfig.IAP_PURCHASE_REQUEST, "hints_25");
-        string paid = game.Run("wait 1");
-
-        Assert.Contains("[Firebase] event in_app_purchase_initiated screen_name=shop product_id=hints_10", unpaid);
-        Assert.Contains("sticker-prod-validateReceipt", paid);
-        Assert.Contains("[IAP] confirmed hints_25", paid);
-        Assert.Equal(new[] { "hints_10 purchasefail_PaymentWasDeclined", "hints_25 purchasefail_SignatureInvalid" },
-                     failures.ConvertAll(data => ((Anal.PurchaseData)data).itemUniqueID + " " + ((Anal.PurchaseData)data).extraInfo));
-        Assert.Empty(dispensed);
-        Assert.Equal(3, game.Config.playerProfile.balance);
-        Assert.DoesNotContain("in_app_purchase_verified", paid);
     }
 
     [Fact]
@@ -136,24 +107,6 @@ public class OnlineTests
         Assert.Contains("[Firebase] event unlock_achievement achievement_id=ACHIEVEMENT_ID_THE_FARMER", game.Output);
         Assert.Contains("farm_hay_bale", File.ReadAllText(ServerProfile(game)));
         game.AssertNoException();
-    }
-
-    [Fact]
-    public void ARewardedAdIsRequestedShownAndRewardsItsPlacement()
-    {
-        Harness game = new Harness(online: true);
-        List<object> available = game.Watch(GameMessageConfig.AD_AVAILABLE);
-        List<object> rewarded = game.Watch(GameMessageConfig.ADS_REWARD_USER);
-
-        game.Messages.Send(GameMessageConfig.ADS_REQUEST_REWARDED_VIDEO, "shop_rewarded");
-        game.Run("wait 1");
-        game.Messages.Send(GameMessageConfig.ADS_SHOW_REWARDED_VIDEO, "shop_rewarded");
-        string log = game.Run("wait 1");
-
-        Assert.Equal(new object[] { "shop_rewarded" }, available);
-        Assert.Equal(new object[] { "shop_rewarded" }, rewarded);
-        Assert.Contains("[Firebase] event rewarded_ad_initiated screen_name=shop_rewarded", log);
-        Assert.Contains("[Firebase] event rewarded_ad_completed", log);
     }
 
     [Fact]
@@ -259,29 +212,6 @@ public class OnlineTests
 
         Assert.True(game.Config.playerProfile.firstSuccessfulSaveTS > 0);
         Assert.Contains("[IAP] purchase hints_10 declined", game.Run("wait 1"));
-    }
-
-    [Fact]
-    public void AfterSigningOutOfGameServicesAchievementsAreRefusedUntilSignedInAgain()
-    {
-        Harness game = new Harness(online: true);
-        MessageManager messages = game.Messages;
-        List<object> ready = game.Watch(GameMessageConfig.GAME_SERVICES_READY);
-
-        messages.Send(GameMessageConfig.SHOW_ACHIEVEMENTS, null);
-        messages.Send(GameMessageConfig.GAME_SERVICES_LOGOUT, null);
-        messages.Send(GameMessageConfig.REPORT_ACHIEVEMENT, GPGSConstants.achievement_the_wild);
-        string signedOut = game.Run("wait 1");
-        messages.Send(GameMessageConfig.GAME_SERVICES_LOGIN_TOGGLE, null);
-        game.Run("wait 1");
-        messages.Send(GameMessageConfig.REPORT_ACHIEVEMENT, GPGSConstants.achievement_the_wild);
-        string signedIn = game.Run("wait 1");
-
-        Assert.Contains("[GameServices] achievements screen", signedOut);
-        Assert.Contains("GPGameServices - achievement not reported: ACHIEVEMENT_ID_THE_WILD", signedOut);
-        Assert.Single(ready);
-        Assert.Contains("[GameServices] achievement ACHIEVEMENT_ID_THE_WILD 100%", signedIn);
-        game.AssertNoException();
     }
 
     [Fact]

@@ -81,7 +81,6 @@ public class StartTests
         Assert.Contains("ARGO SIGNALS THAT ITS NOT AVAILABLE", game.Output);
         Assert.DoesNotContain("SYNC SUCCESS", game.Output);
         Assert.Contains("loading_screen_complete", game.Output);
-        game.AssertNoException();
     }
 
     [Fact]

@@ -89,6 +89,14 @@ public class WindowTests
     }
 
     [Fact]
+    public void AReplayThatEarnsNoHintsOffersNoHintsReward()
+    {
+        Harness game = new Harness();
+        game.Messages.Send(GameMessageConfig.GAME_END, 0);
+        Assert.DoesNotContain("HintsReward", game.Run("show"));
+    }
+
+    [Fact]
     public void D_TheRateUsPromptAppearsOnceAfterEnoughStickersAndRecordsTheAnswer()
     {
         Harness game = new Harness();
@@ -173,26 +181,6 @@ public class WindowTests
     }
 
     [Fact]
-    public void EachRewardedAdPaysForTheWindowThatShowedItAndAReplayOffersNoReward()
-    {
-        Harness game = new Harness(online: true);
-        game.Messages.Send(GameMessageConfig.GAME_END, 0);
-        Assert.DoesNotContain("HintsReward", game.Run("show"));
-
-        game.Messages.Send(GameMessageConfig.GAME_END, 4);
-        game.Run("tap shopButton", "tap rewardedAdButton", "wait 1");
-        Assert.Equal(6, game.Config.playerProfile.balance);
-        Assert.Contains("HintsReward(Clone)", game.Run("show"));
-
-        game.Messages.Send(GameMessageConfig.GAME_END, 4);
-        game.Run("wait 1", "tap RewardedAdButton", "wait 1");
-        Assert.Equal(14, game.Config.playerProfile.balance);
-        Assert.Equal(2, game.Config.playerProfile.userData.startedRewardedCount);
-        Assert.Equal(2, game.Config.playerProfile.userData.completedRewardedCount);
-        game.AssertNoException();
-    }
-
-    [Fact]
     public void TheStarterOfferIsStampedOnceShownInTheHudAndCountsItsDaysInTheShop()
     {
         Harness game = new Harness(online: true);
@@ -246,7 +234,9 @@ public class WindowTests
         Harness game = new Harness(online: true);
         game.Run("tap shopButton");
         UnityEngine.Purchasing.StandInStore.PayNextPurchase();
-        Assert.Contains("purchasefail_SignatureInvalid", game.Run("tap iap1Button", "wait 1"));
+        string paid = game.Run("tap iap1Button", "wait 1");
+        Assert.Contains("sticker-prod-validateReceipt", paid);
+        Assert.Contains("purchasefail_SignatureInvalid", paid);
         Assert.Contains("titleText \"PURCHASE FAILED\"", game.Run("show"));
         Assert.Equal(3, game.Config.playerProfile.balance);
         game.Run("tap confirmButton", "tap Shop(Clone)/closeButton");

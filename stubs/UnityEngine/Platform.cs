@@ -12,18 +12,14 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / 30;
-        public static float unscaledDeltaTime => 1f / 30;
         public static float time => (float)StandIn.time;
         public static float unscaledTime => (float)StandIn.time;
-        public static float realtimeSinceStartup => (float)StandIn.time;
-        public static int frameCount => StandIn.frame;
     }
 
     /// <summary>Appends to StandIn.Log; prints nothing.</summary>
     public static class Debug
     {
         public static void Log(object message) => Add(message == null ? "Null" : message.ToString());
-        public static void LogWarning(object message) => Add("WARNING: " + message);
         public static void LogError(object message) => Add("ERROR: " + message);
         public static void LogException(Exception exception) => Add("EXCEPTION: " + exception);
 
@@ -91,20 +87,18 @@ namespace UnityEngine
         internal static readonly List<Touch> list = new List<Touch>();
         internal static readonly Queue<Action> steps = new Queue<Action>();
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
-        internal static bool down, held, up;
+        internal static bool down;
 
         public static Vector3 mousePosition { get; internal set; }
         public static int touchCount => list.Count;
         public static Touch GetTouch(int index) => list[index];
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
-        public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
 
         /// <summary>Began/Moved become Stationary and Ended touches go, then the next queued step applies.</summary>
         internal static void Step()
         {
-            down = up = false;
+            down = false;
             keys.Clear();
             keys.UnionWith(nextKeys);
             nextKeys.Clear();
@@ -132,7 +126,7 @@ namespace UnityEngine
             steps.Clear();
             keys.Clear();
             nextKeys.Clear();
-            down = held = up = false;
+            down = false;
             mousePosition = Vector3.zero;
         }
     }

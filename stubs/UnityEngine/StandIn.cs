@@ -262,19 +262,14 @@ namespace UnityEngine
             pressed = null;
         }
 
-        /// <summary>Mouse button 0 down at a screen point on the next frame and up the frame after; not over UI.</summary>
+        /// <summary>Mouse button 0 down at a screen point on the next frame; not over UI.</summary>
         public static void Click(float x, float y)
         {
             EventSystem.overUI = false;
             Input.steps.Enqueue(() =>
             {
                 Input.mousePosition = new Vector3(x, y, 0);
-                Input.down = Input.held = true;
-            });
-            Input.steps.Enqueue(() =>
-            {
-                Input.held = false;
-                Input.up = true;
+                Input.down = true;
             });
         }
 

@@ -28,7 +28,7 @@ namespace UnityEngine.UI
 
     public struct SpriteState
     {
-        public Sprite highlightedSprite, pressedSprite, disabledSprite;
+        public Sprite pressedSprite;
     }
 
     public class Selectable : MonoBehaviour
