@@ -202,7 +202,8 @@ public class Argo : MonoBehaviour
 	#region Proxies
 
 	/// <summary>
-	/// These proxies dereference platform, so they throw if called before the config has loaded.
+	/// These proxies dereference platform, so they throw if called before the config has loaded;
+	/// AuthReset then has nothing to reset and does nothing.
 	/// </summary>
 	public void AuthSave()
 	{
@@ -219,7 +220,7 @@ public class Argo : MonoBehaviour
 	}
 
 	public void AuthReset(){
-		platform.Auth.AuthReset ();
+		if (platform != null) platform.Auth.AuthReset ();
 	}
 
 	#endregion

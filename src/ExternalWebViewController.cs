@@ -35,7 +35,11 @@ public class ExternalWebViewController : AbstractMessenger
 
 	protected void OnAppStoreRate(System.Object data)
 	{	
-
+#if UNITY_IPHONE
+		Device.RequestStoreReview();
+#else
+		Application.OpenURL("market://details?id=com.normenouk.silhouwhat");
+#endif
 	}
 
 	protected void OnEmailSupport(System.Object data)

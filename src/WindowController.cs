@@ -248,6 +248,12 @@ public class WindowController : AbstractViewController
             shop.SetStarterOfferTimeRemaining(_appConfig.gameConfig.balancingSettings.nbOfferDuration - (Now() - offerStart) / SECONDS_PER_DAY);
         }
 
+        int adWait = _appConfig.gameConfig.adConfig.rewardedAdInterval - (Now() - _appConfig.playerProfile.lastAdViewTS);
+        if (adWait > 0)
+        {
+            shop.SecondsUntilNextAd = adWait;
+        }
+
         Open(SHOP);
         SendMessage(GameMessageConfig.IAP_PRODINFO_REQUEST, null);
         SendMessage(GameMessageConfig.ADS_REQUEST_REWARDED_VIDEO, SHOP_AD);

@@ -59,6 +59,11 @@ public class OnlineTests
         Assert.All(ready, authenticated => Assert.False((bool)authenticated));
         Assert.True(string.IsNullOrEmpty(game.Config.playerProfile.facebook_email));
         game.AssertNoException();
+
+        string offline = new Harness().Run("tap facebookButton", "show");
+        Assert.Contains("[Facebook] login failed", offline);
+        Assert.DoesNotContain("logged in", offline);
+        Assert.Contains("messageText \"Facebook login failed. Please try again.\"", offline);
     }
 
     [Fact]

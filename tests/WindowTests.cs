@@ -67,6 +67,10 @@ public class WindowTests
         Assert.Equal(1, saved.userData.completedRewardedCount);
         Assert.Contains("Reward Available in\n00:04:5", game.Run("wait 1", "show"));
         game.AssertNoException();
+
+        Harness second = game.Restart(online: true);
+        Assert.Contains("Reward Available in\n00:04:5", second.Run("tap shopButton", "wait 1", "tap rewardedAdButton", "wait 1", "show"));
+        Assert.Equal(6, second.Config.playerProfile.balance);
     }
 
     [Fact]
@@ -212,7 +216,7 @@ public class WindowTests
         Assert.Contains("Text \"GOOGLE LOGIN\"", shown);
 
         string log = game.Run("tap achievementsButton", "tap restoreButton", "tap rateButton", "tap emailButton", "tap twitterButton", "tap facebookPageButton");
-        foreach (string line in new[] { "achievements screen", "Only available on iPhone", "OpenURL mailto:", "OpenURL http://twitter.com", "OpenURL http://facebook.com" })
+        foreach (string line in new[] { "achievements screen", "Only available on iPhone", "OpenURL market://details?id=", "OpenURL mailto:", "OpenURL http://twitter.com", "OpenURL http://facebook.com" })
         {
             Assert.Contains(line, log);
         }

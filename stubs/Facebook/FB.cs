@@ -42,7 +42,7 @@ namespace Facebook.Unity
 
     /// <summary>
     /// Answers on the next frame. The login is always the same local user, with a fresh token that
-    /// lasts until logout or StandIn.Reset.
+    /// lasts until logout or StandIn.Reset; without the network it fails with an error.
     /// </summary>
     public static class FB
     {
@@ -84,12 +84,22 @@ namespace Facebook.Unity
             {
                 bool cancelled = cancelNextLogin;
                 cancelNextLogin = false;
-                if (!cancelled)
+                var data = new Dictionary<string, object>();
+                if (StandIn.Net == null)
+                {
+                    data["error"] = "network unreachable";
+                    Debug.Log("[Facebook] login failed: network unreachable");
+                }
+                else if (!cancelled)
                 {
                     AccessToken.CurrentAccessToken = new AccessToken(Guid.NewGuid().ToString(), UserId);
+                    Debug.Log("[Facebook] logged in as " + UserId);
                 }
-                Debug.Log(cancelled ? "[Facebook] login cancelled" : "[Facebook] logged in as " + UserId);
-                callback(new Result { Cancelled = cancelled, ResultDictionary = new Dictionary<string, object>() });
+                else
+                {
+                    Debug.Log("[Facebook] login cancelled");
+                }
+                callback(new Result { Cancelled = cancelled, ResultDictionary = data });
             });
         }
 
