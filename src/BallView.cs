@@ -166,7 +166,7 @@ public class BallView : ButtonContainerView
 			// Restarting means repeated updates within a second raise JumpInFinished once, a
 			// second after the last call.
 			StopCoroutine ("SlightDelay");
-			StartCoroutine (SlightDelay ());
+			StartCoroutine ("SlightDelay");
 		}
 	}
 

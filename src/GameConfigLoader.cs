@@ -66,7 +66,12 @@ public class GameConfigLoader
 				return;
 			}
 			
-			// Assumes at least one item; an empty result throws here.
+			// An empty result reports false, the same as a failure.
+			if (jsonResponse.result.Items.Length == 0)
+			{
+				DispatchNoConfig();
+				return;
+			}
 			_config = jsonResponse.result.Items[0].config;
 			
 			DispatchConfigReceived();

@@ -409,11 +409,12 @@ public class GameController : AbstractMessenger
             return;
         }
 
-        SendMessage(GameMessageConfig.CHECK_ASYNC_INIT_STATE, null);
+        ServiceLoadComplete();
     }
 
     /// <summary>
-    /// GAME_SERVICES_READY, GAME_SERVICES_LOGIN_FAILED and ADS_INIT_COMPLETE each count down once.
+    /// GAME_SERVICES_READY, GAME_SERVICES_LOGIN_FAILED, ADS_INIT_COMPLETE and the online asset load
+    /// each count down once.
     /// A failed login still lets loading continue.
     /// </summary>
     private void ServiceLoadComplete()
@@ -804,9 +805,9 @@ public class GameController : AbstractMessenger
         }
         else
         {
-            // On replays, progress entries are looked up through randomizedOrder, because stickers
-            // are then played in shuffled order.
-            sil = packCompletionJSON.silhouwhatProgress[packCompletionJSON.randomizedOrder[_currentSilhouwhatIndex]];
+            // On replays, the progress entry is looked up by the name of the sticker being played,
+            // because stickers are then played in shuffled order.
+            sil = _appConfig.GetSilhouwhatProgressJSONFromName(_currentPack.name, GetCurrentSilhouwhat().id);
 
             int updatedCompletion = (int)Math.Ceiling((float)_paintGun.numRemainingPaintballs / (float)_paintGun.numMaxPaintballs * 3);
 
@@ -1104,7 +1105,7 @@ public class GameController : AbstractMessenger
         }
 
         // Find where next sil to be played begins in ranked list
-        int highestPlayCount = a_silhouwhatProgressList.First(a_progress => a_progress.name == silsWithProgress[0].id).playCount;
+        int highestPlayCount = a_silhouwhatProgressList.First(a_progress => a_progress.name == orderedSils[0].id).playCount;
         int numWithHighestPlayCount = silsWithProgress.Select(a_sil => a_silhouwhatProgressList.First(a_progress => a_progress.name == a_sil.id).playCount)
                                                        .Count(a_count => a_count == highestPlayCount);
         // When every sticker shares the top play count, play restarts at 0. Otherwise it starts

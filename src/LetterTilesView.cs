@@ -226,6 +226,7 @@ public class LetterTilesView : SimpleInputView
 						tile.IsHint = true;
 						tile.AnswerSpaceIndex = i;
 						tile.SetNewParent(_activeAnswerSpaces[i].gameObject);
+						SaveGameData();
 						if(GetNextAnswerSpace() == -1)
 						{
 							SubmitGuess(AnswerFromTiles());
@@ -237,13 +238,14 @@ public class LetterTilesView : SimpleInputView
 				//or its over in the wrong answer space
 				foreach(LetterTile tile in _activeLetterTiles)
 				{
-					// Falls back to a matching non-hint tile sitting in some other answer slot and
-					// moves it here.
-					if(tile.name == validAnsw[i].ToString() && !tile.IsHint)
+					// Falls back to a matching non-hint tile sitting in a later answer slot and moves
+					// it here; the slots before i are already right.
+					if(tile.name == validAnsw[i].ToString() && !tile.IsHint && tile.AnswerSpaceIndex > i)
 					{
 						tile.IsHint = true;
 						tile.AnswerSpaceIndex = i;
 						tile.SetNewParent(_activeAnswerSpaces[i].gameObject);
+						SaveGameData();
 						if(GetNextAnswerSpace() == -1)
 						{
 							SubmitGuess(AnswerFromTiles());

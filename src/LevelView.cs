@@ -96,7 +96,7 @@ public class LevelView : SimpleButtonView
 
 	public void PressStickers()
     {
-        if (StickersButtonPressed != null)
+        if (StickersButtonPressed != null && !m_isTutorialState)
             StickersButtonPressed(levelData);
         else
         {

@@ -98,9 +98,9 @@ public class LoadController : AbstractMessenger
         // The local config and profile files are read first; cloud loads later replace them.
         _appConfig.SetData(_resourcesConfigLoader.GetGameConfig(), _resourcesConfigLoader.GetPlayerProfile());
 
-        // A placeholder ID, or a profile never saved to the cloud and with no unlocked levels,
-        // counts as a fresh install and gets a new ID and install stamp.
-        if (_appConfig.playerProfile.playerID == "TestUser" || (_appConfig.playerProfile.firstSuccessfulSaveTS == 0 && _appConfig.playerProfile.unlockedLevelIndexes.Count == 0))
+        // A placeholder ID, or a profile never saved to the cloud and with no unlocked levels and
+        // no install stamp, counts as a fresh install and gets a new ID and install stamp.
+        if (_appConfig.playerProfile.playerID == "TestUser" || (_appConfig.playerProfile.firstSuccessfulSaveTS == 0 && _appConfig.playerProfile.unlockedLevelIndexes.Count == 0 && _appConfig.playerProfile.userData.initialInstallTimestamp == 0))
         {
             _appConfig.playerProfile.playerID = Guid.NewGuid().ToString();
 
@@ -215,8 +215,7 @@ public class LoadController : AbstractMessenger
         _appConfig.playerProfile.hasSeenTutorial = false;
         _appConfig.playerProfile.unlockedLevelIndexes = new System.Collections.Generic.List<int>();
 
-        // Zeroing this together with unlocked levels makes the next OnLoadConfig treat the profile
-        // as a fresh install.
+        // The install stamp is kept, so the next OnLoadConfig keeps the player ID.
         _appConfig.playerProfile.firstSuccessfulSaveTS = 0;
         _appConfig.playerProfile.lastAdViewTS = 0;
         _appConfig.playerProfile.NBInitialOfferTS = 0;
@@ -325,8 +324,8 @@ public class LoadController : AbstractMessenger
 
     protected void OnSyncAnonUser(System.Object data)
     {
-        // Listeners are added per request and removed only on success, so repeated syncs after
-        // failure or conflict stack duplicate handlers.
+        // Listeners are added per request and removed on success; adding removes any left by an
+        // earlier failure or conflict first.
         AddAuthSyncListeners();
         _argo.AuthSave();
     }
@@ -388,6 +387,7 @@ public class LoadController : AbstractMessenger
 
     private void AddAuthSyncListeners()
     {
+        RemoveAuthSyncListeners();
         _pluginContainer.argo.AuthSyncConflict += new Argo.AuthStatus(HandleSyncConflict);
         _pluginContainer.argo.AuthSyncSuccess += new Argo.AuthStatus(HandleSyncSuccess);
         _pluginContainer.argo.AuthSyncFailed += new Argo.AuthStatus(HandleSyncFailed);

@@ -496,9 +496,6 @@ public class ScreenController : AbstractViewController
         }
     }
 
-    /// <summary>
-    /// UseHint does not save the tile it places, so the board is saved here.
-    /// </summary>
     protected void OnCurrencySpendResponse(object data)
     {
         if (!(bool)data)
@@ -508,7 +505,6 @@ public class ScreenController : AbstractViewController
         }
 
         _game.letterTilesView.UseHint();
-        OnTilesMoved(string.Empty);
     }
 
     protected void OnSharePressed()

@@ -115,7 +115,7 @@ public class ShopView : AbstractView
 		ColorUtility.TryParseHtmlString("#707070", out _disabledColor);
 		_shopContext = "notSetYet";
 
-		rewardedAdButton.interactable = true;
+		rewardedAdButton.interactable = false;
 		rewardedAdText.text = "Not Available";
 	}
 

@@ -20,8 +20,8 @@ public class SpineAnimation : MonoBehaviour
     public void PlaySpineAnimation(string animationName)
     {
         spineAnim = GetComponent<SkeletonGraphic>();
-        // Always plays "open" on track 0 without looping, whatever animationName is.
-        spineAnim.AnimationState.SetAnimation(0, "open", false);
+        // Plays on track 0 without looping.
+        spineAnim.AnimationState.SetAnimation(0, animationName, false);
     }
 
     public void ResetSpineAnim()

@@ -19,6 +19,10 @@ public class WebAssetLoader : MonoBehaviour {
 			Debug.Log("Downloading: " + (www.progress * 100f).ToString("F2")+"%");
 			yield return null; 
 		}
+		if(!string.IsNullOrEmpty(www.error)) {
+			Debug.Log("Download failed: " + www.error);
+			yield break;
+		}
 		Debug.Log("Download complete");
 		string testPath = Application.persistentDataPath + "/"+ url.Substring(url.LastIndexOf("/"));
 		System.IO.File.WriteAllBytes(testPath, www.bytes);

@@ -159,8 +159,11 @@ public class OnlineTests
     {
         Harness game = new Harness(online: true);
 
-        Assert.Equal(File.ReadAllBytes(Path.Combine(Harness.NetFolder, "misc-assets.example", "silhouwhat", "unityanimals")),
-                     File.ReadAllBytes(Path.Combine(game.DataFolder, "unityanimals")));
+        byte[] asset = File.ReadAllBytes(Path.Combine(Harness.NetFolder, "misc-assets.example", "silhouwhat", "unityanimals"));
+        Assert.Equal(asset, File.ReadAllBytes(Path.Combine(game.DataFolder, "unityanimals")));
+
+        Assert.Contains("Download failed", game.Restart().Output);
+        Assert.Equal(asset, File.ReadAllBytes(Path.Combine(game.DataFolder, "unityanimals")));
     }
 
     // The rules and error paths these jobs rest on

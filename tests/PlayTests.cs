@@ -82,6 +82,13 @@ public class PlayTests
         Assert.DoesNotContain("blue [button]", shown);
         Assert.Contains("ballView\n      green\n        green [button]", shown);
         Assert.Contains("Character_Enter2", sounds);
+        BallView balls = StandIn.Find("ballView").GetComponent<BallView>();
+        int jumpsFinished = 0;
+        balls.JumpInFinished += () => jumpsFinished++;
+        balls.UpdateBallDisplay(saved.usedBalls);
+        balls.UpdateBallDisplay(saved.usedBalls);
+        game.Run("wait 2");
+        Assert.Equal(1, jumpsFinished);
 
         Spell(game, "woc");
         Assert.Equal(1, game.Config.playerProfile.inProgress.Single().guessCount);
@@ -166,6 +173,39 @@ public class PlayTests
     }
 
     [Fact]
+    public void AReplayStartedAgainResumesAfterTheMostPlayedStickerAndCountsThePlayOnTheStickerShown()
+    {
+        Harness game = Play();
+        for (int i = 0; i < 4; i++)
+        {
+            Solve(game, "blue");
+        }
+        game.Run("tap continueButton", "tap packButton1");
+        List<int> order = Progress(game, "Farm").randomizedOrder;
+        string first = game.Controller<PackManager>("_packManager").GetValue("Farm").silhouwhats[order[0]].id;
+        Solve(game, "blue");
+
+        game.Run("tap backButton", "tap packButton1");
+        List<Silhouwhat> stickers = game.Controller<PackManager>("_packManager").GetValue("Farm").silhouwhats;
+        string shown = stickers[order[1]].id;
+        Assert.Equal(first, stickers[0].id);
+        Assert.Contains("silhouwhatSprite [" + shown + "]", game.Run("show"));
+        Solve(game, "blue");
+        string next = stickers[order[2]].id;
+        Assert.Contains("silhouwhatSprite [" + next + "]", game.Run("show"));
+        Solve(game, "blue");
+
+        Dictionary<string, int> plays = stickers.ToDictionary(s => s.id, s => 1);
+        foreach (string id in new[] { first, shown, next })
+        {
+            plays[id]++;
+        }
+        List<SilhouwhatProgressJSON> progress = Progress(game, "Farm").silhouwhatProgress;
+        Assert.Equal(stickers.Select(s => plays[s.id]), stickers.Select(s => progress.Single(p => p.name == s.id).playCount));
+        game.AssertNoException();
+    }
+
+    [Fact]
     public void C_AHalfPlayedStickerComesBackWithItsShotsAndTilesAlsoAfterARestart()
     {
         Harness game = Play();
@@ -224,17 +264,22 @@ public class PlayTests
     {
         Harness game = Play();
         Solve(game, "blue");
+        Assert.DoesNotContain("StickerBookScreen", game.Run("tap backButton", "tap stickerBookButton", "show"));
+
+        game.Run("tap packButton1");
+        Solve(game, "blue");
+        Solve(game, "blue");
         List<object> popups = game.Watch(GameMessageConfig.SHOW_POPUP);
         string shown = game.Run("tap backButton", "tap stickerBookButton", "show");
         Assert.Contains("categoryTitle \"Farm\"", shown);
         Assert.Contains("stickerItem1\n        spriteImage [farm_cow]", shown);
-        Assert.Contains("stickerItem2\n        spriteImage [unknown]", shown);
+        Assert.Contains("stickerItem4\n        spriteImage [unknown]", shown);
         Assert.DoesNotContain("stickerItem5", shown);
         Assert.NotNull(StandIn.Find("Gestures"));
         Assert.True(StandIn.Find("stickerItem1/star3").GetComponent<Image>().enabled);
-        Assert.False(StandIn.Find("stickerItem2/star1").GetComponent<Image>().enabled);
+        Assert.False(StandIn.Find("stickerItem4/star1").GetComponent<Image>().enabled);
 
-        game.Run("tap stickerItem2", "tap stickerItem1");
+        game.Run("tap stickerItem4", "tap stickerItem1");
         GameSummary closeup = (GameSummary)popups.Single();
         Assert.Equal(("Farm", 0, null), (closeup.packName, closeup.silhouwhatIndex, closeup.remainingBalls));
 
@@ -253,6 +298,8 @@ public class PlayTests
     public void F_BackAndEscapeReturnToThePreviousScreenAndLeavePlayThroughTheQuit()
     {
         Harness game = new Harness();
+        // A player past the tutorial, for whom the sticker book opens.
+        game.Config.playerProfile.hasSeenTutorial = true;
         List<object> screens = game.Watch(GameMessageConfig.ANALYTICS_LOG_SCREEN);
         List<object> music = game.Watch(GameMessageConfig.PLAY_MUSIC);
         List<object> quits = game.Watch(GameMessageConfig.GAME_QUIT_TO_MENU);
@@ -267,6 +314,23 @@ public class PlayTests
         Assert.Equal(string.Empty, game.Controller<ScreenController>("_screenController").lastScreen);
         Assert.Contains("TitleScreen(Clone)", game.Run("show"));
         game.AssertNoException();
+    }
+
+    [Fact]
+    public void AHintTakesARepeatedLetterFromALaterWrongSlotAndLeavesTheRightOneInPlace()
+    {
+        Harness game = Play();
+        Solve(game, "blue");
+        Solve(game, "blue");
+        Shoot(game, "blue");
+        Assert.Equal("tractor", Answer(game));
+        Spell(game, "tracott");
+        Assert.Equal(new[] { "T", "R", "A", "C", "O", "T", "T" }, Tiles("_answerArea"));
+        Assert.DoesNotContain("T", Tiles("_letterArea"));
+
+        game.Run("tap hintButton");
+        Assert.Equal(new[] { "T", "R", "A", "C", "T", "T" }, Tiles("_answerArea"));
+        Assert.True(StandIn.Find("_answerArea").GetComponentsInChildren<LetterTile>()[4].IsHint);
     }
 
     [Fact]

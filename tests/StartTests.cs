@@ -44,7 +44,7 @@ public class StartTests
         Harness game = new Harness(online: true);
         string log = game.Output;
 
-        string[] order = { "[Facebook] initialised", "[GameServices] signed in", "[Fyber] started", "ARGO SIGNALS THAT ITS READY",
+        string[] order = { "[Facebook] initialised", "[GameServices] signed in", "[Fyber] started", "SERVICES LOADING DONE", "ARGO SIGNALS THAT ITS READY",
                            "LOAD CONTROLLER -  SYNC SUCCESS", "sticker-prod-getConfig", "sticker-prod-getUserData",
                            "[IAP] initialised with 4 products", "loading_screen_complete", "sticker-prod-saveUserData" };
         foreach (string step in order)
@@ -53,6 +53,8 @@ public class StartTests
         }
         Assert.True(log.IndexOf("sticker-prod-getConfig") < log.IndexOf("sticker-prod-getUserData"));
         Assert.True(log.IndexOf("getUserData") < log.IndexOf("loading_screen_complete"));
+        Assert.True(log.IndexOf("[GameServices] signed in") < log.IndexOf("SERVICES LOADING DONE"));
+        Assert.True(log.IndexOf("SERVICES LOADING DONE") < log.IndexOf("SYNC SUCCESS"));
         Assert.Equal("https://share.example/sticker?from=server", game.Config.gameConfig.sharingURL);
         Assert.Single(game.Run("show").Split("TitleScreen(Clone)"), part => part.Contains("startButton"));
         game.AssertNoException();
@@ -81,6 +83,19 @@ public class StartTests
         Assert.Contains("ARGO SIGNALS THAT ITS NOT AVAILABLE", game.Output);
         Assert.DoesNotContain("SYNC SUCCESS", game.Output);
         Assert.Contains("loading_screen_complete", game.Output);
+    }
+
+    [Fact]
+    public void AServerAnswerWithoutAGameConfigKeepsTheLocalOneAndStillReachesTheTitle()
+    {
+        string net = Harness.CopyOfNet();
+        File.Delete(Path.Combine(net, "server", "gameConfig.json"));
+
+        Harness game = new Harness(netFolder: net);
+
+        Assert.Contains("loading_screen_complete", game.Output);
+        Assert.Equal("https://share.example/sticker", game.Config.gameConfig.sharingURL);
+        game.AssertNoException();
     }
 
     [Fact]

@@ -158,6 +158,7 @@ public class WindowTests
         Assert.Equal(0.5f, saved.masterVolume, 3);
         Assert.Equal(20f * Mathf.Log10(0.5f), Mixer("MasterVolume"), 3);
         game.AssertNoException();
+        Assert.Equal(saved.playerID, game.Restart().Config.playerProfile.playerID);
     }
 
     [Fact]

@@ -9,7 +9,7 @@ namespace Amazon.Lambda
 {
     /// <summary>
     /// Answers by the last '-' part of the function name. The game config is read from
-    /// STANDIN_NET/server/gameConfig.json; the profile is kept in persistentDataPath/server/userData.json.
+    /// STANDIN_NET/server/gameConfig.json (no item without it); the profile is kept in persistentDataPath/server/userData.json.
     /// </summary>
     internal static class GameServer
     {
@@ -27,7 +27,8 @@ namespace Amazon.Lambda
                 switch (functionName.Substring(functionName.LastIndexOf('-') + 1))
                 {
                     case "getConfig":
-                        answer = Found(new JsonObject { ["config"] = Read(Path.Combine(net, "server", "gameConfig.json")), ["id"] = "gameConfig" });
+                        string config = Path.Combine(net, "server", "gameConfig.json");
+                        answer = Found(File.Exists(config) ? new JsonObject { ["config"] = Read(config), ["id"] = "gameConfig" } : null);
                         break;
                     case "saveUserData":
                         JsonNode profile = JsonNode.Parse(payload);

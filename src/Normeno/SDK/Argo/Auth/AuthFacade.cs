@@ -69,14 +69,27 @@ namespace Normeno.SDK.Argo.Auth
 		}
 
 		/// <summary>
-		/// Syncs before wiping so that pending local changes are pushed first; AuthReset skips this
-		/// and discards them.
+		/// Syncs before wiping so that pending local changes are pushed first: the wipe waits for
+		/// the sync to end. AuthReset skips this and discards them.
 		/// </summary>
 		public void Logout()
 		{
+			adapter.OnSyncSuccess += LogoutAfterSync;
+			adapter.OnSyncFailure += LogoutAfterFailedSync;
 			adapter.sync();
-			adapter.logout();
 			this._isAuthenticated = false;
+		}
+
+		protected void LogoutAfterSync(object sender, SyncSuccessEventArgs e)
+		{
+			adapter.OnSyncSuccess -= LogoutAfterSync;
+			adapter.OnSyncFailure -= LogoutAfterFailedSync;
+			adapter.logout();
+		}
+
+		protected void LogoutAfterFailedSync(object sender, SyncFailureEventArgs e)
+		{
+			LogoutAfterSync(sender, null);
 		}
 
 		public void AuthReset()

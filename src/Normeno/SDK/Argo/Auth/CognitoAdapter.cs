@@ -200,7 +200,7 @@ namespace Normeno.SDK.Argo.Auth
 			}
 			
 			Dataset dataset = sender as Dataset;
-			UnityEngine.Debug.Log("Sync failed for dataset : " + dataset.Metadata.DatasetName);
+			UnityEngine.Debug.Log("Sync failed for dataset : " + (dataset.Metadata != null ? dataset.Metadata.DatasetName : string.Empty));
 			UnityEngine.Debug.Log(e.Exception.Message);
 			UnityEngine.Debug.LogException(e.Exception);
 			
