@@ -16,9 +16,9 @@ public class AndroidReceipt{
 	public string packageName;
 	public string productId;
 	/// <summary>
-	/// An int here overflows for millisecond timestamps.
+	/// Milliseconds, so a long.
 	/// </summary>
-	public int purchaseTime;
+	public long purchaseTime;
 	public int purchaseState;
 	public string purchaseToken;
 	public int status;

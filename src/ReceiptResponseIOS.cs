@@ -15,14 +15,14 @@ public class ReceiptResponseIOS {
 public class IosReceipt {
 	public string receipt_type;
 	/// <summary>
-	/// Numeric ids are ints, so values beyond the int range will not parse correctly.
+	/// Numeric ids are longs, as they run beyond the int range.
 	/// </summary>
-	public int adam_id;
-	public int app_item_id;
+	public long adam_id;
+	public long app_item_id;
 	public string bundle_id;
 	public string application_version;
-	public int download_id;
-	public int version_external_identifier;
+	public long download_id;
+	public long version_external_identifier;
 	public string receipt_creation_date;
 	public string receipt_creation_date_ms;
 	public string receipt_creation_date_pst;

@@ -62,12 +62,11 @@ public class ReceiptValidator
         {
             return;
         }
-        // Only one validation runs at a time; readiness returns after a result is dispatched, and
-        // stays false if the reply is an error.
+        // Only one validation runs at a time; readiness returns after a result is dispatched.
         IsReady = false;
         _inputReceipt = UnityEngine.JsonUtility.FromJson<UnityReceipt>(input);
         Receipt data = new Receipt();
-        data.type = "android";
+        data.type = _inputReceipt.Store == UnityEngine.Purchasing.AppleAppStore.Name ? "ios" : "android";
         data.transactionId = _inputReceipt.TransactionID;
         data.receipt = _inputReceipt.Payload;
         _platform.Execute.ValidateReceipt(UnityEngine.JsonUtility.ToJson(data));
@@ -77,14 +76,24 @@ public class ReceiptValidator
     {
         if (sender == _methodName)
         {
-            // Error replies are dropped without a result, so callers receive no response for that
-            // receipt.
+            // An error reply settles the receipt as invalid.
             if (response.Contains("{\"errorMessage\":"))
             {
+                DispatchValidationResult(false, UnityEngine.JsonUtility.ToJson(_inputReceipt));
                 return;
             }
 
             bool validReceipt = false;
+            
+            // An iOS reply lists the receipt's purchases, and the transaction ID that was sent must
+            // be among them.
+            if (_inputReceipt.Store == UnityEngine.Purchasing.AppleAppStore.Name)
+            {
+                ReceiptResponseIOS respIOS = UnityEngine.JsonUtility.FromJson<ReceiptResponseIOS>(response);
+                validReceipt = respIOS.message.Contains("Receipt is valid") && System.Array.Exists(respIOS.receipt.in_app, inApp => inApp.transaction_id == _inputReceipt.TransactionID);
+                DispatchValidationResult(validReceipt, UnityEngine.JsonUtility.ToJson(_inputReceipt));
+                return;
+            }
             
             ReceiptResponseAND resp = UnityEngine.JsonUtility.FromJson<ReceiptResponseAND>(response);
             

@@ -21,11 +21,13 @@ public class WebAssetLoader : MonoBehaviour {
 		}
 		if(!string.IsNullOrEmpty(www.error)) {
 			Debug.Log("Download failed: " + www.error);
+			www.Dispose();
 			yield break;
 		}
 		Debug.Log("Download complete");
 		string testPath = Application.persistentDataPath + "/"+ url.Substring(url.LastIndexOf("/"));
 		System.IO.File.WriteAllBytes(testPath, www.bytes);
+		www.Dispose();
 		Debug.Log("Local Save complete");
 	}
 

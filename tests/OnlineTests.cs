@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using Facebook.Unity;
+using Normeno.SDK.Argo.Execute;
 using UnityEngine;
 using Xunit;
 
@@ -223,6 +224,33 @@ public class OnlineTests
     }
 
     [Fact]
+    public void AReceiptIsCheckedForItsOwnStoreAndAnErrorReplySettlesItAsInvalid()
+    {
+        ServerReplies server = new ServerReplies();
+        Normeno.SDK.Argo.Platform platform = new Normeno.SDK.Argo.Platform(new Normeno.SDK.Argo.Config { dynamoDbPrefix = "game", qualifier = "test" });
+        platform.Execute = new ExecuteFacade(server);
+        PlayerProfileLoader loader = new PlayerProfileLoader("userData");
+        loader.SetPlatform(platform);
+        ReceiptValidator validator = new ReceiptValidator(ExecuteFacade.VALIDATE_RECEIPT);
+        validator.SetPlatform(platform);
+        validator.SetProfLoader(loader);
+        List<bool> results = new List<bool>();
+        validator.OnValidationResponse += (valid, receipt) => results.Add(valid);
+        loader.SaveProfile(new PlayerProfileJSON());
+        server.Reply(ExecuteFacade.SAVE_USER_DATA, "{\"saved\":{\"Item\":{}},\"ts\":1}");
+
+        validator.ValidateMe("{\"Store\":\"GooglePlay\",\"TransactionID\":\"t1\",\"Payload\":\"p\"}");
+        server.Reply(ExecuteFacade.VALIDATE_RECEIPT, "{\"errorMessage\":\"Task timed out\"}");
+        Assert.Equal(new[] { false }, results);
+        Assert.True(validator.IsReady);
+
+        validator.ValidateMe("{\"Store\":\"AppleAppStore\",\"TransactionID\":\"t2\",\"Payload\":\"p\"}");
+        Assert.Contains("\"type\":\"ios\"", server.LastPayload);
+        server.Reply(ExecuteFacade.VALIDATE_RECEIPT, "{\"message\":\"Receipt is valid\",\"receipt\":{\"download_id\":80136524858519,\"in_app\":[{\"transaction_id\":\"t2\"}]}}");
+        Assert.Equal(new[] { false, true }, results);
+    }
+
+    [Fact]
     public void AFailedAdRequestIsLoggedUnderItsRewardedOrInterstitialName()
     {
         StandIn.Reset();
@@ -239,6 +267,24 @@ public class OnlineTests
     }
 
     // Helpers
+
+    /// <summary>The game's server functions, answered by the test.</summary>
+    private class ServerReplies : IExecuteAdapter
+    {
+        public event ResponseSuccess OnResponseSuccess;
+        public event ResponseFailure OnResponseFailure { add { } remove { } }
+        public string LastPayload;
+
+        public void call(string method, string payloadJson = "{}")
+        {
+            LastPayload = payloadJson;
+        }
+
+        public void Reply(string method, string response)
+        {
+            OnResponseSuccess("game-test-" + method, response);
+        }
+    }
 
     private static int Count(string text, string part)
     {

@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 namespace UnityEngine
 {
     /// <summary>Completes on a later frame.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -24,6 +24,8 @@ namespace UnityEngine
         public byte[] bytes { get; private set; } = new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
         public string error { get; private set; }
+
+        public void Dispose() { }
     }
 }
 
